@@ -1,0 +1,22 @@
+/*
+ * Reports whether Windows considers the computer connected, by calling InternetGetConnectedState
+ * from wininet.dll and discarding the returned connection flags.
+ */
+using System.Runtime.InteropServices;
+
+public class CheckNetwork
+{
+
+    [DllImport("wininet.dll", EntryPoint = "InternetGetConnectedState")]
+    public static extern bool InternetGetConnectedState(ref int conState, int reader);
+    /// <summary>
+    /// 检测计算机网络是否已连接
+    /// </summary>
+    public static bool IsNetworkConnected()
+    {
+        int iConState = 0;
+        return InternetGetConnectedState(ref iConState, 0);
+
+    }
+
+}
