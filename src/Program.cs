@@ -2,7 +2,21 @@
  * Reports whether Windows considers the computer connected, by calling InternetGetConnectedState
  * from wininet.dll and discarding the returned connection flags.
  */
+using System;
 using System.Runtime.InteropServices;
+using System.Windows.Forms;
+
+static class Program
+{
+    [STAThread]
+    static void Main()
+    {
+        Application.EnableVisualStyles();
+        Application.SetCompatibleTextRenderingDefault(false);
+        Application.AddMessageFilter(new 防盗编程器.MyMessager());
+        Application.Run(new 防盗编程器.MainForm());
+    }
+}
 
 public class CheckNetwork
 {

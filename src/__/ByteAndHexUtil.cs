@@ -3,6 +3,7 @@ namespace 联网
     using System;
     using System.Text;
     using Debug = log4netTest.LogHelper;
+    using StrUtil = 通用.StrUtil;
     /// <summary>
     /// Static-only helpers for converting between hex text and bytes. Output letters are always
     /// uppercase.

@@ -130,9 +130,8 @@ namespace 联网
             SetUserAgent(httpRequest.getUserAgent());
         }
 
-        public HttpBase(DosHttpRequest dosHttpRequest)
+        public HttpBase(DosHttpRequest dosHttpRequest) : this(HttpRequestAndDosHttpRequestUtil.toHttpRequest(dosHttpRequest))
         {
-            
         }
 
         /// <summary>
@@ -550,6 +549,8 @@ namespace 联网
                             }
                             returnValue = returnFilePath;
                             httpResponse.setReturnValue(returnValue);
+                            httpResponse.setReturnType(HttpReturnTypeEnum.FILE.getHttpReturnType());
+                            httpResponse.setReturnFilePath(returnFilePath);
                             return httpResponse;
                         }
                     }
@@ -590,29 +591,29 @@ namespace 联网
                                 returnFileType = returnFileType.Substring(0, index);
                             }
                             // The file written is the set path plus that extension.
-                            using (StreamWriter stream = new StreamWriter(returnFilePath + returnFileType))
-                            {
-                                stream.Write(returnValue);
-                            }
+                            File.WriteAllBytes(returnFilePath + returnFileType, bytes);
                         }
                         else if (fileName != "")
                         {
-                            using (StreamWriter stream = new StreamWriter(fileName))
-                            {
-                                stream.Write(returnValue);
-                            }
+                            File.WriteAllBytes(fileName, bytes);
                         }
                     }
                 }
             }
             catch (WebException ex)
             {
-                // HTTP error statuses arrive as WebException; their status and headers go to the
-                // fields, and the returned response keeps its defaults.
+                // HTTP error statuses arrive as WebException; their status and body go to the
+                // returned response, so the caller answers them with an error JSON.
                 if (ex.Response != null)
                 {
                     HttpWebResponse webResponse = (HttpWebResponse)ex.Response;
                     httpStatusCode = (int)webResponse.StatusCode;
+                    httpResponse.setHttpStatusCode(httpStatusCode);
+                    using (MemoryStream body = new MemoryStream())
+                    {
+                        webResponse.GetResponseStream().CopyTo(body);
+                        httpResponse.setReturnValue(body.ToArray());
+                    }
                     LogHelper.LogError("http send error:", ex);
                     returnType = webResponse.ContentType;
                     contentEncoding = webResponse.ContentEncoding;
@@ -706,12 +707,11 @@ namespace 联网
         */
         public static HttpResponse sendUrl(联网.HttpRequest request)
         {
-            new HttpBase(request);
-            return null;
+            return new HttpBase(request).send();
         }
         public static HttpResponse sendUrl(联网.DosHttpRequest request)
         {
-            return null;
+            return new HttpBase(request).send();
         }
 
         public override string ToString()

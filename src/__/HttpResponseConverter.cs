@@ -124,16 +124,14 @@ namespace 联网
             }
             else
             {
-                string httpResponseReturnValue = StrUtil.trim((string)httpResponse.getReturnValue());
+                byte[] errorBody = httpResponse.getReturnValue() as byte[] ?? new byte[0];
+                string httpResponseReturnValue = StrUtil.trim(System.Text.Encoding.UTF8.GetString(errorBody));
                 // An error body that already looks like a JSON object is passed through unchanged,
                 // so the server's own error format reaches the client.
                 if (httpResponseReturnValue.StartsWith("{") && httpResponseReturnValue.EndsWith("}"))
                 {
 
-                    if (null != httpResponse.getReturnValue())
-                    {
-                        resp = (byte[])httpResponse.getReturnValue();
-                    }
+                    resp = errorBody;
                 }
                 else
                 {
@@ -147,7 +145,7 @@ namespace 联网
                         // carries a code and a message.
                         httpReturnCodeInfo = HttpReturnCodeUtil.UNKNOWN_ERROR;
                     }
-                    resp = System.Text.Encoding.UTF8.GetBytes(httpReturnCodeInfo.ToJsonStr("responseReturnValue=" + System.Text.Encoding.UTF8.GetString((byte[])httpResponse.getReturnValue()), httpStatusCode));
+                    resp = System.Text.Encoding.UTF8.GetBytes(httpReturnCodeInfo.ToJsonStr("responseReturnValue=" + httpResponseReturnValue, httpStatusCode));
                 }
             }
 

@@ -11,15 +11,9 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms.VisualStyles;
 using System.Timers;
 using log4netTest;
-using cn.WebLink.SDK;
-using cn.WebLink.SDK.Param;
-using cn.WebLink.SDK.Response;
-using cn.WebLink.SDK.Utils;
 using Newtonsoft.Json;
-using NetWorkFunction;
 using 联网;
 using 防盗编程器.Properties;
-using Converter.LoggerControl;
 
 
 namespace 防盗编程器

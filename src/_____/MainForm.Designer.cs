@@ -13,7 +13,6 @@ namespace 防盗编程器
         // 用于存储每个task的ID号和TaskID的截至日期
         private Dictionary<uint, long> TaskIdOverdueDic;
 
-        public static 联网.AccessIdAndSignKeyInfo accessIdAndSignKeyInfo;
 
         public static long getTimeStamp()
         {
@@ -70,7 +69,11 @@ namespace 防盗编程器
                 string bizCode = dosHttpRequest.getBizCode();
                 string serviceVersion = dosHttpRequest.getServiceVersion();
 
-                string hostUrl = "https://diagnostic.service.example";//在线诊断分组 配置参数
+                string hostUrl = 联网.DosUrlConfig.getUrlByKey(dosHttpRequest.getDiagnosticOnlineUrlFeature());//在线诊断分组 配置参数
+                if ("" == hostUrl)
+                {
+                    hostUrl = "https://diagnostic.service.example";
+                }
                 string SN = accessIdAndSignKeyInfo.getSerialNum();
                 string messageBase64 = "";
                 string signMessage = "";
@@ -191,6 +194,270 @@ namespace 防盗编程器
             ImmoProgClass.SetDateConfig("2024-12-31", false);
             return 0;
         }
+
+        #region Windows Form Designer generated code
+
+        /// <summary>
+        /// Required method for Designer support - do not modify
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            this.components = new System.ComponentModel.Container();
+            this.panel1 = new System.Windows.Forms.Panel();
+            this.PlatformButton = new TestButton.FuncRoundButton();
+            this.DealDataButton = new TestButton.FuncRoundButton();
+            this.SettingButton = new TestButton.FuncRoundButton();
+            this.button1 = new TestButton.FuncRoundButton();
+            this.button2 = new TestButton.FuncRoundButton();
+            this.button3 = new TestButton.FuncRoundButton();
+            this.label5 = new System.Windows.Forms.Label();
+            this.button4 = new System.Windows.Forms.Button();
+            this.button5 = new System.Windows.Forms.Button();
+            this.button6 = new System.Windows.Forms.Button();
+            this.label1 = new System.Windows.Forms.Label();
+            this.label6 = new System.Windows.Forms.Label();
+            this.textBox1 = new System.Windows.Forms.TextBox();
+            this.pictureBox6 = new System.Windows.Forms.PictureBox();
+            this.pictureBox2 = new System.Windows.Forms.PictureBox();
+            this.pictureBox4 = new System.Windows.Forms.PictureBox();
+            this.label7 = new System.Windows.Forms.Label();
+            this.pictureBox5 = new System.Windows.Forms.PictureBox();
+            this.label8 = new System.Windows.Forms.Label();
+            this.label2 = new System.Windows.Forms.Label();
+            this.listBox1 = new System.Windows.Forms.ListBox();
+            this.listBox2 = new System.Windows.Forms.ListBox();
+            this.listBox3 = new System.Windows.Forms.ListBox();
+            this.listBox5 = new System.Windows.Forms.ListBox();
+            this.BrandListBox = new System.Windows.Forms.ListBox();
+            this.modelListBox = new System.Windows.Forms.ListBox();
+            this.engineListBox = new System.Windows.Forms.ListBox();
+            this.ecuListBox = new System.Windows.Forms.ListBox();
+            this.styleMenu = new System.Windows.Forms.ContextMenuStrip(this.components);
+            this.blueStyleItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.greenStyleItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.SuspendLayout();
+            //
+            // panel1: the button strip
+            //
+            this.panel1.BackColor = System.Drawing.Color.FromArgb(33, 62, 112);
+            this.panel1.Location = new System.Drawing.Point(0, 0);
+            this.panel1.Size = new System.Drawing.Size(180, 640);
+            this.panel1.Controls.Add(this.PlatformButton);
+            this.panel1.Controls.Add(this.DealDataButton);
+            this.panel1.Controls.Add(this.SettingButton);
+            this.panel1.Controls.Add(this.button1);
+            this.panel1.Controls.Add(this.button2);
+            this.panel1.Controls.Add(this.button3);
+            this.panel1.Click += new System.EventHandler(this.panel1_Click);
+            TestButton.FuncRoundButton[] funcButtons = { this.PlatformButton, this.DealDataButton, this.SettingButton, this.button1, this.button2, this.button3 };
+            for (int i = 0; i < funcButtons.Length; i++)
+            {
+                funcButtons[i].Location = new System.Drawing.Point(12, 70 + i * 58);
+                funcButtons[i].Size = new System.Drawing.Size(156, 46);
+                funcButtons[i].Font = new System.Drawing.Font("Microsoft YaHei", 10.5F);
+                funcButtons[i].MouseEnter += new System.EventHandler(this.funcRoundPanel1_MouseEnter);
+                funcButtons[i].MouseLeave += new System.EventHandler(this.funcRoundPanel1_MouseLeave);
+            }
+            this.SettingButton.Click += new System.EventHandler(this.SettingButton_Click);
+            //
+            // label5: the title; button4/5/6: minimise, maximise-restore, close
+            //
+            this.label5.Font = new System.Drawing.Font("Microsoft YaHei", 13F, System.Drawing.FontStyle.Bold);
+            this.label5.Location = new System.Drawing.Point(196, 12);
+            this.label5.Size = new System.Drawing.Size(600, 32);
+            System.Windows.Forms.Button[] windowButtons = { this.button4, this.button5, this.button6 };
+            string[] windowButtonTexts = { "_", "\u25A1", "\u00D7" };
+            for (int i = 0; i < windowButtons.Length; i++)
+            {
+                windowButtons[i].Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
+                windowButtons[i].FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+                windowButtons[i].FlatAppearance.BorderSize = 0;
+                windowButtons[i].BackgroundImageLayout = System.Windows.Forms.ImageLayout.Center;
+                windowButtons[i].Location = new System.Drawing.Point(880 + i * 38, 8);
+                windowButtons[i].Size = new System.Drawing.Size(35, 31);
+                windowButtons[i].Text = windowButtonTexts[i];
+            }
+            this.button4.BackgroundImage = 防盗编程器.Properties.Resources.操作键_隐藏_2x;
+            this.button5.BackgroundImage = 防盗编程器.Properties.Resources.操作键_放大_2x;
+            this.button6.BackgroundImage = 防盗编程器.Properties.Resources.操作键_删除_2x;
+            this.button4.MouseEnter += new System.EventHandler(this.button4_MouseEnter);
+            this.button4.MouseLeave += new System.EventHandler(this.button4_MouseLeave);
+            this.button5.MouseEnter += new System.EventHandler(this.button5_MouseEnter);
+            this.button5.MouseLeave += new System.EventHandler(this.button5_MouseLeave);
+            this.button6.MouseEnter += new System.EventHandler(this.button6_MouseEnter);
+            this.button6.MouseLeave += new System.EventHandler(this.button6_MouseLeave);
+            this.button4.Click += new System.EventHandler(this.button4_Click);
+            this.button5.Click += new System.EventHandler(this.button5_Click);
+            this.button6.Click += new System.EventHandler(this.button6_Click);
+            //
+            // the search row: label1, label6 (search mode), textBox1, pictureBox6 (clear), pictureBox2 (search)
+            //
+            this.label1.Location = new System.Drawing.Point(196, 64);
+            this.label1.Size = new System.Drawing.Size(80, 26);
+            this.label1.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            this.label6.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+            this.label6.Cursor = System.Windows.Forms.Cursors.Hand;
+            this.label6.Location = new System.Drawing.Point(280, 64);
+            this.label6.Size = new System.Drawing.Size(120, 26);
+            this.label6.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+            this.label6.Click += new System.EventHandler(this.label6_Click);
+            this.textBox1.Font = new System.Drawing.Font("Microsoft YaHei", 11F);
+            this.textBox1.Location = new System.Drawing.Point(406, 64);
+            this.textBox1.Size = new System.Drawing.Size(300, 26);
+            this.textBox1.Click += new System.EventHandler(this.textBox1_Click);
+            this.textBox1.KeyDown += new System.Windows.Forms.KeyEventHandler(this.textBox1_KeyDown);
+            this.textBox1.TextChanged += new System.EventHandler(this.textBox1_TextChanged);
+            System.Windows.Forms.PictureBox[] pictureBoxes = { this.pictureBox6, this.pictureBox2, this.pictureBox4, this.pictureBox5 };
+            foreach (System.Windows.Forms.PictureBox pictureBox in pictureBoxes)
+            {
+                pictureBox.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+                pictureBox.BackColor = System.Drawing.Color.Gainsboro;
+                pictureBox.Cursor = System.Windows.Forms.Cursors.Hand;
+                pictureBox.Size = new System.Drawing.Size(26, 26);
+            }
+            this.pictureBox6.Location = new System.Drawing.Point(710, 64);
+            this.pictureBox6.Visible = false;
+            this.pictureBox6.Click += new System.EventHandler(this.pictureBox6_Click);
+            this.pictureBox2.Location = new System.Drawing.Point(740, 64);
+            this.pictureBox2.Click += new System.EventHandler(this.pictureBox2_Click);
+            this.pictureBox2.DoubleClick += new System.EventHandler(this.pictureBox2_DoubleClick);
+            //
+            // language (pictureBox4, label7) and font size (pictureBox5, label8)
+            //
+            this.pictureBox4.Location = new System.Drawing.Point(780, 64);
+            this.pictureBox4.Click += new System.EventHandler(this.pictureBox4_Click);
+            this.label7.Location = new System.Drawing.Point(808, 64);
+            this.label7.Size = new System.Drawing.Size(90, 26);
+            this.label7.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            this.pictureBox5.Location = new System.Drawing.Point(900, 64);
+            this.pictureBox5.Click += new System.EventHandler(this.pictureBox5_Click);
+            this.label8.Location = new System.Drawing.Point(928, 64);
+            this.label8.Size = new System.Drawing.Size(70, 26);
+            this.label8.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            this.label2.Location = new System.Drawing.Point(196, 104);
+            this.label2.Size = new System.Drawing.Size(700, 24);
+            //
+            // the drop-down lists: listBox1 (search mode), listBox5 (history), listBox2 (language), listBox3 (font size)
+            //
+            this.listBox1.Location = new System.Drawing.Point(280, 90);
+            this.listBox1.Size = new System.Drawing.Size(120, 44);
+            this.listBox1.SelectedIndexChanged += new System.EventHandler(this.listBox1_SelectedIndexChanged);
+            this.listBox5.Location = new System.Drawing.Point(406, 90);
+            this.listBox5.Size = new System.Drawing.Size(300, 160);
+            this.listBox5.SelectedIndexChanged += new System.EventHandler(this.listBox5_SelectedIndexChanged);
+            this.listBox2.Location = new System.Drawing.Point(780, 90);
+            this.listBox2.Size = new System.Drawing.Size(118, 80);
+            this.listBox2.SelectedIndexChanged += new System.EventHandler(this.listBox2_SelectedIndexChanged);
+            this.listBox3.Location = new System.Drawing.Point(900, 90);
+            this.listBox3.Size = new System.Drawing.Size(98, 160);
+            this.listBox3.SelectedIndexChanged += new System.EventHandler(this.listBox3_SelectedIndexChanged);
+            foreach (System.Windows.Forms.ListBox popup in new System.Windows.Forms.ListBox[] { this.listBox1, this.listBox5, this.listBox2, this.listBox3 })
+            {
+                popup.Visible = false;
+            }
+            //
+            // the unit lists: brand, model, ECU (engineListBox) and TCU (ecuListBox)
+            //
+            System.Windows.Forms.ListBox[] unitLists = { this.BrandListBox, this.modelListBox, this.engineListBox, this.ecuListBox };
+            for (int i = 0; i < unitLists.Length; i++)
+            {
+                unitLists[i].DrawMode = System.Windows.Forms.DrawMode.OwnerDrawFixed;
+                unitLists[i].IntegralHeight = false;
+                unitLists[i].Location = new System.Drawing.Point(196 + i * 200, 136);
+                unitLists[i].Size = new System.Drawing.Size(192, 490);
+                unitLists[i].DrawItem += new System.Windows.Forms.DrawItemEventHandler(this.unitListBox_DrawItem);
+            }
+            this.BrandListBox.SelectedIndexChanged += new System.EventHandler(this.BrandListBox_SelectedIndexChanged);
+            this.modelListBox.SelectedIndexChanged += new System.EventHandler(this.modelListBox_SelectedIndexChanged);
+            this.engineListBox.Click += new System.EventHandler(this.engineListBox_Click);
+            this.ecuListBox.Click += new System.EventHandler(this.ecuListBox_Click);
+            //
+            // styleMenu: the style choice opened by SettingButton
+            //
+            this.blueStyleItem.AutoSize = false;
+            this.blueStyleItem.BackColor = System.Drawing.Color.FromArgb(66, 121, 211);
+            this.blueStyleItem.Size = new System.Drawing.Size(120, 26);
+            this.blueStyleItem.Click += new System.EventHandler(this.blueStyleItem_Click);
+            this.greenStyleItem.AutoSize = false;
+            this.greenStyleItem.BackColor = System.Drawing.Color.FromArgb(61, 208, 78);
+            this.greenStyleItem.Size = new System.Drawing.Size(120, 26);
+            this.greenStyleItem.Click += new System.EventHandler(this.greenStyleItem_Click);
+            this.styleMenu.Items.AddRange(new System.Windows.Forms.ToolStripItem[] { this.blueStyleItem, this.greenStyleItem });
+            //
+            // MainForm
+            //
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
+            this.BackColor = System.Drawing.Color.White;
+            this.ClientSize = new System.Drawing.Size(1000, 640);
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
+            this.Controls.Add(this.listBox1);
+            this.Controls.Add(this.listBox5);
+            this.Controls.Add(this.listBox2);
+            this.Controls.Add(this.listBox3);
+            this.Controls.Add(this.panel1);
+            this.Controls.Add(this.label5);
+            this.Controls.Add(this.button4);
+            this.Controls.Add(this.button5);
+            this.Controls.Add(this.button6);
+            this.Controls.Add(this.label1);
+            this.Controls.Add(this.label6);
+            this.Controls.Add(this.textBox1);
+            this.Controls.Add(this.pictureBox6);
+            this.Controls.Add(this.pictureBox2);
+            this.Controls.Add(this.pictureBox4);
+            this.Controls.Add(this.label7);
+            this.Controls.Add(this.pictureBox5);
+            this.Controls.Add(this.label8);
+            this.Controls.Add(this.label2);
+            this.Controls.Add(this.BrandListBox);
+            this.Controls.Add(this.modelListBox);
+            this.Controls.Add(this.engineListBox);
+            this.Controls.Add(this.ecuListBox);
+            this.Activated += new System.EventHandler(this.Form1_Activated);
+            this.Click += new System.EventHandler(this.MainForm_Click);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.MainForm_FormClosing_1);
+            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.MainForm_FormClosed);
+            this.Load += new System.EventHandler(this.MainForm_Load);
+            this.ResumeLayout(false);
+            this.PerformLayout();
+        }
+
+        #endregion
+
+        private System.Windows.Forms.Panel panel1;
+        private TestButton.FuncRoundButton PlatformButton;
+        private TestButton.FuncRoundButton DealDataButton;
+        private TestButton.FuncRoundButton SettingButton;
+        private TestButton.FuncRoundButton button1;
+        private TestButton.FuncRoundButton button2;
+        private TestButton.FuncRoundButton button3;
+        private System.Windows.Forms.Label label5;
+        private System.Windows.Forms.Button button4;
+        private System.Windows.Forms.Button button5;
+        private System.Windows.Forms.Button button6;
+        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Label label6;
+        private System.Windows.Forms.TextBox textBox1;
+        private System.Windows.Forms.PictureBox pictureBox6;
+        private System.Windows.Forms.PictureBox pictureBox2;
+        private System.Windows.Forms.PictureBox pictureBox4;
+        private System.Windows.Forms.Label label7;
+        private System.Windows.Forms.PictureBox pictureBox5;
+        private System.Windows.Forms.Label label8;
+        private System.Windows.Forms.Label label2;
+        private System.Windows.Forms.ListBox listBox1;
+        private System.Windows.Forms.ListBox listBox2;
+        private System.Windows.Forms.ListBox listBox3;
+        private System.Windows.Forms.ListBox listBox5;
+        private System.Windows.Forms.ListBox BrandListBox;
+        private System.Windows.Forms.ListBox modelListBox;
+        private System.Windows.Forms.ListBox engineListBox;
+        private System.Windows.Forms.ListBox ecuListBox;
+        private System.Windows.Forms.ContextMenuStrip styleMenu;
+        private System.Windows.Forms.ToolStripMenuItem blueStyleItem;
+        private System.Windows.Forms.ToolStripMenuItem greenStyleItem;
 
         /// <summary>
         /// Clean up any resources being used.

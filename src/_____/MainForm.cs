@@ -1,21 +1,7 @@
-using Amib_File_Func;
-using Common;
 using System;
 using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
-using UsbCom;
-using WindowsFormsAeroTheme;
-using WindowsFormsAeroTheme1;
-using WindowsFormsAeroTheme2;
-using WindowsFormsAeroTheme3;
-using WindowsFormsAeroTheme4;
-using WindowsFormsAeroTheme5;
-using WindowsFormsAeroTheme6;
-using WindowsFormsAeroTheme7;
-using WindowsFormsAeroTheme8;
-using WindowsFormsAeroTheme9;
-using PublicInfo;
 using System.Text.RegularExpressions;
 using System.Collections.Generic;
 using Newtonsoft.Json;
@@ -24,12 +10,8 @@ using System.Text;
 using System.Linq;
 using System.IO;
 using 防盗编程器.dos;
-using WindowsFormsAeroTheme10;
-using WindowsFormsAeroTheme11;
 using System.Web;
 using System.Management;
-using PublicInfo.HLMBLibrary;
-using PubLibrary;
 
 namespace 防盗编程器
 {
@@ -365,9 +347,10 @@ namespace 防盗编程器
                                 List<string> TcuList = this.brandModel2TcuDic[this.brandList[i] + modelList[j]];
                                 for (int k = 0; k < TcuList.Count; k++)
                                 {
-                                    // eDict is restored from this copy after each control unit, so
-                                    // one unit's matches do not satisfy terms for a sibling unit.
-                                    Dictionary<string, int> eDicTcu = eDicItem.ToDictionary(entry => entry.Key, entry => entry.Value);//deep copy dictionary
+                                    // eDict (brand and model matches) is restored from this copy after
+                                    // each control unit, so one unit's matches do not satisfy terms
+                                    // for a sibling unit.
+                                    Dictionary<string, int> eDicTcu = eDict.ToDictionary(entry => entry.Key, entry => entry.Value);//deep copy dictionary
                                     float tcuRet = 0;
                                     if (filterStrs.Length != 0)
                                     {
@@ -454,7 +437,7 @@ namespace 防盗编程器
                                 List<string> EcuList = this.brandModel2EcuDic[this.brandList[i] + modelList[j]];
                                 for (int k = 0; k < EcuList.Count; k++)
                                 {
-                                    Dictionary<string, int> eDicEcu = eDicItem.ToDictionary(entry => entry.Key, entry => entry.Value);//deep copy dictionary
+                                    Dictionary<string, int> eDicEcu = eDict.ToDictionary(entry => entry.Key, entry => entry.Value);//deep copy dictionary
                                     float ecuRet = 0;
                                     if (filterStrs.Length != 0)
                                     {
