@@ -668,6 +668,7 @@ namespace 防盗编程器
             // one starts.
             if (curDlg.waitThread != null && curDlg.waitThread.IsAlive)
             {
+                CloseWaitDialogWindow();
                 curDlg.waitThread.Abort();
             }
             curDlg.waitThread = new Thread(new ThreadStart(WaitForm));
@@ -677,12 +678,32 @@ namespace 防盗编程器
         }
         public static int closeWaiteForm()
         {
-            // Closes the dialog by aborting its thread. Nothing happens when no dialog is running.
+            // Closes the dialog and aborts its thread. Nothing happens when no dialog is running.
             if (curDlg.waitThread != null && curDlg.waitThread.IsAlive)
             {
+                CloseWaitDialogWindow();
                 curDlg.waitThread.Abort();
             }
             return 0;
+        }
+
+        /// <summary>
+        /// Under Mono a window outlives its aborted thread, so the dialog is first closed on its own
+        /// thread.
+        /// </summary>
+        private static void CloseWaitDialogWindow()
+        {
+            waitMessageForm dialog = form;
+            if (dialog != null && !dialog.IsDisposed && dialog.IsHandleCreated)
+            {
+                try
+                {
+                    dialog.Invoke(new Action(dialog.Close));
+                }
+                catch (Exception)
+                {
+                }
+            }
         }
 
         private void textBox1_KeyDown(object sender, KeyEventArgs e)

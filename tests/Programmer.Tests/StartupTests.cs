@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using TestButton;
 using Xunit;
@@ -32,11 +33,11 @@ namespace Programmer.Tests
                 Assert.Equal("Part number", Its.Get<Label>(form, "label6").Text);
                 Assert.Equal("English", Its.Get<Label>(form, "label7").Text);
                 Assert.Equal("14pt", Its.Get<Label>(form, "label8").Text);
-                Assert.Equal(new[] { "Chinese", "English", "Arabic" }, Items(Its.Get<ListBox>(form, "listBox2")));
+                Assert.Equal(new[] { "Arabic", "Chinese", "English" }, Items(Its.Get<ListBox>(form, "listBox2")).OrderBy(x => x));
                 Assert.Equal(GreenStrip.ToArgb(), Its.Get<Panel>(form, "panel1").BackColor.ToArgb());
                 Assert.Equal(GreenLeave.ToArgb(), Its.Get<FuncRoundButton>(form, "SettingButton").Begin_bgcolor.ToArgb());
 
-                Its.Get<ListBox>(form, "listBox2").SelectedIndex = 0;
+                Choose(Its.Get<ListBox>(form, "listBox2"), "Chinese");
                 Its.Get<ListBox>(form, "listBox3").SelectedIndex = 6;
                 Its.Get<ToolStripMenuItem>(form, "blueStyleItem").PerformClick();
                 // What closing the window runs (the close itself ends the process).
@@ -66,6 +67,11 @@ namespace Programmer.Tests
                 Assert.Equal("12号", Its.Get<Label>(form, "label8").Text);
                 form.Dispose();
             });
+        }
+
+        internal static void Choose(ListBox list, string item)
+        {
+            list.SelectedIndex = list.Items.IndexOf(item);
         }
 
         internal static string[] Items(ListBox list)

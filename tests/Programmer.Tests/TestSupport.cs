@@ -143,6 +143,24 @@ namespace Programmer.Tests
             return timer;
         }
 
+        /// <summary>Shows MainForm as Main creates it, with a stored device user that signs in silently.</summary>
+        public static void WithMainForm(Action<MainForm> body)
+        {
+            File.WriteAllLines(Env.UserTxt, new[] { "AGT1001", "secret1" });
+            Run(() =>
+            {
+                MainForm form = ShowMainForm();
+                try
+                {
+                    body(form);
+                }
+                finally
+                {
+                    form.Dispose();
+                }
+            });
+        }
+
         public static MainForm ShowMainForm()
         {
             var form = new MainForm();
