@@ -11,7 +11,7 @@
                 bytes computed from the request, any other path JSON with code 1000200 and what it
                 received.
 """
-import argparse, base64, hashlib, hmac, json, os, secrets, threading, time
+import argparse, base64, sys, hashlib, hmac, json, os, secrets, threading, time
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 from urllib.parse import parse_qs, parse_qsl, unquote, urlsplit
 
@@ -144,6 +144,7 @@ def main():
     parser = argparse.ArgumentParser()
     parser.add_argument("--oidc", type=int)
     parser.add_argument("--dos", type=int)
+    parser.add_argument("--exit-with-stdin", action="store_true", help="stop when standard input closes (its starter ended)")
     parser.add_argument("--accounts", default=os.path.join(os.path.dirname(os.path.abspath(__file__)), "data", "accounts.json"))
     args = parser.parse_args()
     with open(args.accounts, encoding="utf-8") as f:
@@ -156,7 +157,10 @@ def main():
     for server in servers:
         threading.Thread(target=server.serve_forever, daemon=True).start()
     print("ready", flush=True)
-    threading.Event().wait()
+    if args.exit_with_stdin:
+        sys.stdin.read()
+    else:
+        threading.Event().wait()
 
 
 if __name__ == "__main__":

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
 using Xunit;
@@ -114,6 +116,33 @@ namespace Programmer.Tests
             Ui.Run(() => MainForm.accessIdAndSignKeyInfo.getToken());
             Assert.NotEqual(access, MainForm.curAccessToken);
             Assert.NotEqual(refresh, MainForm.curRefreshToken);
+        }
+
+        [DllImport("libc", SetLastError = true)]
+        private static extern int unshare(int flags);
+
+        [Fact]
+        public void AnOfflineStart_WarnsAndDoesNotSignIn()
+        {
+            File.WriteAllLines(Env.UserTxt, new[] { "AGT1001", "secret1" });
+            var shown = new List<string>();
+            Ui.Run(() =>
+            {
+                var form = new MainForm();
+                // This thread alone moves to a network namespace of its own, where no interface is up.
+                Assert.Equal(0, unshare(0x40000000));
+                using (Ui.AnswerDialogs(dialog =>
+                {
+                    shown.Add(dialog is CustomMessageBox ? Its.Get<LabelEx>(dialog, "messageLabel").Text : dialog.GetType().Name);
+                    dialog.Close();
+                }))
+                {
+                    form.Show();
+                    form.Dispose();
+                }
+            });
+            Assert.Equal(new[] { MainForm.tipStrCheckInternet }, shown);
+            Assert.Equal("", MainForm.curAccessToken);
         }
 
         [Fact]

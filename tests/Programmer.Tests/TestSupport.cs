@@ -60,13 +60,14 @@ namespace Programmer.Tests
             {
                 return;
             }
-            var info = new ProcessStartInfo("python3", string.Format("\"{0}\" --dos {1} --oidc {2} --accounts \"{3}\"",
+            var info = new ProcessStartInfo("python3", string.Format("\"{0}\" --dos {1} --oidc {2} --exit-with-stdin --accounts \"{3}\"",
                 Path.Combine(Repo, "stubs", "services.py"), DosPort, OidcPort, Path.Combine(Repo, "tests", "Programmer.Tests", "accounts.json")));
             info.UseShellExecute = false;
             info.RedirectStandardOutput = true;
+            info.RedirectStandardInput = true;
+            info.RedirectStandardError = true;
             services = Process.Start(info);
             services.StandardOutput.ReadLine();
-            AppDomain.CurrentDomain.ProcessExit += delegate { services.Kill(); };
         }
 
         private static int FreePort()
