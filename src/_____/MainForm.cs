@@ -591,12 +591,14 @@ namespace 防盗编程器
 
         /// <summary>
         /// Settings are saved before the process ends. Environment.Exit also stops the wait-dialog
-        /// thread and any other foreground threads.
+        /// thread and any other foreground threads. The form is disposed first, so the forms it owns
+        /// (message boxes) are not finalized at exit after its controls' fonts.
         /// </summary>
         private void MainForm_FormClosed(object sender, FormClosedEventArgs e)
         {
             SaveSetting();
             ImmoProgClass.closeWaitForm();
+            Dispose();
             Environment.Exit(0);
         }
         //设置信息写入ini文件
