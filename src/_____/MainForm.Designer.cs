@@ -195,6 +195,19 @@ namespace 防盗编程器
             return 0;
         }
 
+        /// <summary>
+        /// Clean up any resources being used.
+        /// </summary>
+        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
         #region Windows Form Designer generated code
 
         /// <summary>
@@ -236,162 +249,292 @@ namespace 防盗编程器
             this.styleMenu = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.blueStyleItem = new System.Windows.Forms.ToolStripMenuItem();
             this.greenStyleItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.panel1.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.pictureBox6)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.pictureBox2)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.pictureBox4)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.pictureBox5)).BeginInit();
+            this.styleMenu.SuspendLayout();
             this.SuspendLayout();
-            //
-            // panel1: the button strip
-            //
-            this.panel1.BackColor = System.Drawing.Color.FromArgb(33, 62, 112);
-            this.panel1.Location = new System.Drawing.Point(0, 0);
-            this.panel1.Size = new System.Drawing.Size(180, 640);
+            // 
+            // panel1
+            // 
+            this.panel1.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(33)))), ((int)(((byte)(62)))), ((int)(((byte)(112)))));
             this.panel1.Controls.Add(this.PlatformButton);
             this.panel1.Controls.Add(this.DealDataButton);
             this.panel1.Controls.Add(this.SettingButton);
             this.panel1.Controls.Add(this.button1);
             this.panel1.Controls.Add(this.button2);
             this.panel1.Controls.Add(this.button3);
+            this.panel1.Location = new System.Drawing.Point(0, 0);
+            this.panel1.Size = new System.Drawing.Size(180, 640);
             this.panel1.Click += new System.EventHandler(this.panel1_Click);
-            TestButton.FuncRoundButton[] funcButtons = { this.PlatformButton, this.DealDataButton, this.SettingButton, this.button1, this.button2, this.button3 };
-            for (int i = 0; i < funcButtons.Length; i++)
-            {
-                funcButtons[i].Location = new System.Drawing.Point(12, 70 + i * 58);
-                funcButtons[i].Size = new System.Drawing.Size(156, 46);
-                funcButtons[i].Font = new System.Drawing.Font("Microsoft YaHei", 10.5F);
-                funcButtons[i].MouseEnter += new System.EventHandler(this.funcRoundPanel1_MouseEnter);
-                funcButtons[i].MouseLeave += new System.EventHandler(this.funcRoundPanel1_MouseLeave);
-            }
+            // 
+            // PlatformButton
+            // 
+            this.PlatformButton.Font = new System.Drawing.Font("Microsoft YaHei", 10.5F);
+            this.PlatformButton.Location = new System.Drawing.Point(12, 70);
+            this.PlatformButton.Size = new System.Drawing.Size(156, 46);
+            this.PlatformButton.MouseEnter += new System.EventHandler(this.funcRoundPanel1_MouseEnter);
+            this.PlatformButton.MouseLeave += new System.EventHandler(this.funcRoundPanel1_MouseLeave);
+            // 
+            // DealDataButton
+            // 
+            this.DealDataButton.Font = new System.Drawing.Font("Microsoft YaHei", 10.5F);
+            this.DealDataButton.Location = new System.Drawing.Point(12, 128);
+            this.DealDataButton.Size = new System.Drawing.Size(156, 46);
+            this.DealDataButton.MouseEnter += new System.EventHandler(this.funcRoundPanel1_MouseEnter);
+            this.DealDataButton.MouseLeave += new System.EventHandler(this.funcRoundPanel1_MouseLeave);
+            // 
+            // SettingButton
+            // 
+            this.SettingButton.Font = new System.Drawing.Font("Microsoft YaHei", 10.5F);
+            this.SettingButton.Location = new System.Drawing.Point(12, 186);
+            this.SettingButton.Size = new System.Drawing.Size(156, 46);
             this.SettingButton.Click += new System.EventHandler(this.SettingButton_Click);
-            //
-            // label5: the title; button4/5/6: minimise, maximise-restore, close
-            //
+            this.SettingButton.MouseEnter += new System.EventHandler(this.funcRoundPanel1_MouseEnter);
+            this.SettingButton.MouseLeave += new System.EventHandler(this.funcRoundPanel1_MouseLeave);
+            // 
+            // button1
+            // 
+            this.button1.Font = new System.Drawing.Font("Microsoft YaHei", 10.5F);
+            this.button1.Location = new System.Drawing.Point(12, 244);
+            this.button1.Size = new System.Drawing.Size(156, 46);
+            this.button1.MouseEnter += new System.EventHandler(this.funcRoundPanel1_MouseEnter);
+            this.button1.MouseLeave += new System.EventHandler(this.funcRoundPanel1_MouseLeave);
+            // 
+            // button2
+            // 
+            this.button2.Font = new System.Drawing.Font("Microsoft YaHei", 10.5F);
+            this.button2.Location = new System.Drawing.Point(12, 302);
+            this.button2.Size = new System.Drawing.Size(156, 46);
+            this.button2.MouseEnter += new System.EventHandler(this.funcRoundPanel1_MouseEnter);
+            this.button2.MouseLeave += new System.EventHandler(this.funcRoundPanel1_MouseLeave);
+            // 
+            // button3
+            // 
+            this.button3.Font = new System.Drawing.Font("Microsoft YaHei", 10.5F);
+            this.button3.Location = new System.Drawing.Point(12, 360);
+            this.button3.Size = new System.Drawing.Size(156, 46);
+            this.button3.MouseEnter += new System.EventHandler(this.funcRoundPanel1_MouseEnter);
+            this.button3.MouseLeave += new System.EventHandler(this.funcRoundPanel1_MouseLeave);
+            // 
+            // label5
+            // 
             this.label5.Font = new System.Drawing.Font("Microsoft YaHei", 13F, System.Drawing.FontStyle.Bold);
             this.label5.Location = new System.Drawing.Point(196, 12);
             this.label5.Size = new System.Drawing.Size(600, 32);
-            System.Windows.Forms.Button[] windowButtons = { this.button4, this.button5, this.button6 };
-            string[] windowButtonTexts = { "_", "\u25A1", "\u00D7" };
-            for (int i = 0; i < windowButtons.Length; i++)
-            {
-                windowButtons[i].Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
-                windowButtons[i].FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-                windowButtons[i].FlatAppearance.BorderSize = 0;
-                windowButtons[i].BackgroundImageLayout = System.Windows.Forms.ImageLayout.Center;
-                windowButtons[i].Location = new System.Drawing.Point(880 + i * 38, 8);
-                windowButtons[i].Size = new System.Drawing.Size(35, 31);
-                windowButtons[i].Text = windowButtonTexts[i];
-            }
-            this.button4.BackgroundImage = 防盗编程器.Properties.Resources.操作键_隐藏_2x;
-            this.button5.BackgroundImage = 防盗编程器.Properties.Resources.操作键_放大_2x;
-            this.button6.BackgroundImage = 防盗编程器.Properties.Resources.操作键_删除_2x;
+            // 
+            // button4
+            // 
+            this.button4.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.button4.BackgroundImage = global::防盗编程器.Properties.Resources.操作键_隐藏_2x;
+            this.button4.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Center;
+            this.button4.FlatAppearance.BorderSize = 0;
+            this.button4.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.button4.Location = new System.Drawing.Point(880, 8);
+            this.button4.Size = new System.Drawing.Size(35, 31);
+            this.button4.Text = "_";
+            this.button4.Click += new System.EventHandler(this.button4_Click);
             this.button4.MouseEnter += new System.EventHandler(this.button4_MouseEnter);
             this.button4.MouseLeave += new System.EventHandler(this.button4_MouseLeave);
+            // 
+            // button5
+            // 
+            this.button5.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.button5.BackgroundImage = global::防盗编程器.Properties.Resources.操作键_放大_2x;
+            this.button5.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Center;
+            this.button5.FlatAppearance.BorderSize = 0;
+            this.button5.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.button5.Location = new System.Drawing.Point(918, 8);
+            this.button5.Size = new System.Drawing.Size(35, 31);
+            this.button5.Text = "□";
+            this.button5.Click += new System.EventHandler(this.button5_Click);
             this.button5.MouseEnter += new System.EventHandler(this.button5_MouseEnter);
             this.button5.MouseLeave += new System.EventHandler(this.button5_MouseLeave);
+            // 
+            // button6
+            // 
+            this.button6.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.button6.BackgroundImage = global::防盗编程器.Properties.Resources.操作键_删除_2x;
+            this.button6.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Center;
+            this.button6.FlatAppearance.BorderSize = 0;
+            this.button6.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.button6.Location = new System.Drawing.Point(956, 8);
+            this.button6.Size = new System.Drawing.Size(35, 31);
+            this.button6.Text = "×";
+            this.button6.Click += new System.EventHandler(this.button6_Click);
             this.button6.MouseEnter += new System.EventHandler(this.button6_MouseEnter);
             this.button6.MouseLeave += new System.EventHandler(this.button6_MouseLeave);
-            this.button4.Click += new System.EventHandler(this.button4_Click);
-            this.button5.Click += new System.EventHandler(this.button5_Click);
-            this.button6.Click += new System.EventHandler(this.button6_Click);
-            //
-            // the search row: label1, label6 (search mode), textBox1, pictureBox6 (clear), pictureBox2 (search)
-            //
+            // 
+            // label1
+            // 
             this.label1.Location = new System.Drawing.Point(196, 64);
             this.label1.Size = new System.Drawing.Size(80, 26);
             this.label1.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            // 
+            // label6
+            // 
             this.label6.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.label6.Cursor = System.Windows.Forms.Cursors.Hand;
             this.label6.Location = new System.Drawing.Point(280, 64);
             this.label6.Size = new System.Drawing.Size(120, 26);
             this.label6.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             this.label6.Click += new System.EventHandler(this.label6_Click);
+            // 
+            // textBox1
+            // 
             this.textBox1.Font = new System.Drawing.Font("Microsoft YaHei", 11F);
             this.textBox1.Location = new System.Drawing.Point(406, 64);
             this.textBox1.Size = new System.Drawing.Size(300, 26);
             this.textBox1.Click += new System.EventHandler(this.textBox1_Click);
-            this.textBox1.KeyDown += new System.Windows.Forms.KeyEventHandler(this.textBox1_KeyDown);
             this.textBox1.TextChanged += new System.EventHandler(this.textBox1_TextChanged);
-            System.Windows.Forms.PictureBox[] pictureBoxes = { this.pictureBox6, this.pictureBox2, this.pictureBox4, this.pictureBox5 };
-            foreach (System.Windows.Forms.PictureBox pictureBox in pictureBoxes)
-            {
-                pictureBox.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-                pictureBox.BackColor = System.Drawing.Color.Gainsboro;
-                pictureBox.Cursor = System.Windows.Forms.Cursors.Hand;
-                pictureBox.Size = new System.Drawing.Size(26, 26);
-            }
+            this.textBox1.KeyDown += new System.Windows.Forms.KeyEventHandler(this.textBox1_KeyDown);
+            // 
+            // pictureBox6
+            // 
+            this.pictureBox6.BackColor = System.Drawing.Color.Gainsboro;
+            this.pictureBox6.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+            this.pictureBox6.Cursor = System.Windows.Forms.Cursors.Hand;
             this.pictureBox6.Location = new System.Drawing.Point(710, 64);
+            this.pictureBox6.Size = new System.Drawing.Size(26, 26);
             this.pictureBox6.Visible = false;
             this.pictureBox6.Click += new System.EventHandler(this.pictureBox6_Click);
+            // 
+            // pictureBox2
+            // 
+            this.pictureBox2.BackColor = System.Drawing.Color.Gainsboro;
+            this.pictureBox2.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+            this.pictureBox2.Cursor = System.Windows.Forms.Cursors.Hand;
             this.pictureBox2.Location = new System.Drawing.Point(740, 64);
+            this.pictureBox2.Size = new System.Drawing.Size(26, 26);
             this.pictureBox2.Click += new System.EventHandler(this.pictureBox2_Click);
             this.pictureBox2.DoubleClick += new System.EventHandler(this.pictureBox2_DoubleClick);
-            //
-            // language (pictureBox4, label7) and font size (pictureBox5, label8)
-            //
+            // 
+            // pictureBox4
+            // 
+            this.pictureBox4.BackColor = System.Drawing.Color.Gainsboro;
+            this.pictureBox4.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+            this.pictureBox4.Cursor = System.Windows.Forms.Cursors.Hand;
             this.pictureBox4.Location = new System.Drawing.Point(780, 64);
+            this.pictureBox4.Size = new System.Drawing.Size(26, 26);
             this.pictureBox4.Click += new System.EventHandler(this.pictureBox4_Click);
+            // 
+            // label7
+            // 
             this.label7.Location = new System.Drawing.Point(808, 64);
             this.label7.Size = new System.Drawing.Size(90, 26);
             this.label7.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            // 
+            // pictureBox5
+            // 
+            this.pictureBox5.BackColor = System.Drawing.Color.Gainsboro;
+            this.pictureBox5.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+            this.pictureBox5.Cursor = System.Windows.Forms.Cursors.Hand;
             this.pictureBox5.Location = new System.Drawing.Point(900, 64);
+            this.pictureBox5.Size = new System.Drawing.Size(26, 26);
             this.pictureBox5.Click += new System.EventHandler(this.pictureBox5_Click);
+            // 
+            // label8
+            // 
             this.label8.Location = new System.Drawing.Point(928, 64);
             this.label8.Size = new System.Drawing.Size(70, 26);
             this.label8.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            // 
+            // label2
+            // 
             this.label2.Location = new System.Drawing.Point(196, 104);
             this.label2.Size = new System.Drawing.Size(700, 24);
-            //
-            // the drop-down lists: listBox1 (search mode), listBox5 (history), listBox2 (language), listBox3 (font size)
-            //
+            // 
+            // listBox1
+            // 
             this.listBox1.Location = new System.Drawing.Point(280, 90);
             this.listBox1.Size = new System.Drawing.Size(120, 44);
+            this.listBox1.Visible = false;
             this.listBox1.SelectedIndexChanged += new System.EventHandler(this.listBox1_SelectedIndexChanged);
-            this.listBox5.Location = new System.Drawing.Point(406, 90);
-            this.listBox5.Size = new System.Drawing.Size(300, 160);
-            this.listBox5.SelectedIndexChanged += new System.EventHandler(this.listBox5_SelectedIndexChanged);
+            // 
+            // listBox2
+            // 
             this.listBox2.Location = new System.Drawing.Point(780, 90);
             this.listBox2.Size = new System.Drawing.Size(118, 80);
+            this.listBox2.Visible = false;
             this.listBox2.SelectedIndexChanged += new System.EventHandler(this.listBox2_SelectedIndexChanged);
+            // 
+            // listBox3
+            // 
             this.listBox3.Location = new System.Drawing.Point(900, 90);
             this.listBox3.Size = new System.Drawing.Size(98, 160);
+            this.listBox3.Visible = false;
             this.listBox3.SelectedIndexChanged += new System.EventHandler(this.listBox3_SelectedIndexChanged);
-            foreach (System.Windows.Forms.ListBox popup in new System.Windows.Forms.ListBox[] { this.listBox1, this.listBox5, this.listBox2, this.listBox3 })
-            {
-                popup.Visible = false;
-            }
-            //
-            // the unit lists: brand, model, ECU (engineListBox) and TCU (ecuListBox)
-            //
-            System.Windows.Forms.ListBox[] unitLists = { this.BrandListBox, this.modelListBox, this.engineListBox, this.ecuListBox };
-            for (int i = 0; i < unitLists.Length; i++)
-            {
-                unitLists[i].DrawMode = System.Windows.Forms.DrawMode.OwnerDrawFixed;
-                unitLists[i].IntegralHeight = false;
-                unitLists[i].Location = new System.Drawing.Point(196 + i * 200, 136);
-                unitLists[i].Size = new System.Drawing.Size(192, 490);
-                unitLists[i].DrawItem += new System.Windows.Forms.DrawItemEventHandler(this.unitListBox_DrawItem);
-            }
+            // 
+            // listBox5
+            // 
+            this.listBox5.Location = new System.Drawing.Point(406, 90);
+            this.listBox5.Size = new System.Drawing.Size(300, 160);
+            this.listBox5.Visible = false;
+            this.listBox5.SelectedIndexChanged += new System.EventHandler(this.listBox5_SelectedIndexChanged);
+            // 
+            // BrandListBox
+            // 
+            this.BrandListBox.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawFixed;
+            this.BrandListBox.IntegralHeight = false;
+            this.BrandListBox.Location = new System.Drawing.Point(196, 136);
+            this.BrandListBox.Size = new System.Drawing.Size(192, 490);
+            this.BrandListBox.DrawItem += new System.Windows.Forms.DrawItemEventHandler(this.unitListBox_DrawItem);
             this.BrandListBox.SelectedIndexChanged += new System.EventHandler(this.BrandListBox_SelectedIndexChanged);
+            // 
+            // modelListBox
+            // 
+            this.modelListBox.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawFixed;
+            this.modelListBox.IntegralHeight = false;
+            this.modelListBox.Location = new System.Drawing.Point(396, 136);
+            this.modelListBox.Size = new System.Drawing.Size(192, 490);
+            this.modelListBox.DrawItem += new System.Windows.Forms.DrawItemEventHandler(this.unitListBox_DrawItem);
             this.modelListBox.SelectedIndexChanged += new System.EventHandler(this.modelListBox_SelectedIndexChanged);
+            // 
+            // engineListBox
+            // 
+            this.engineListBox.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawFixed;
+            this.engineListBox.IntegralHeight = false;
+            this.engineListBox.Location = new System.Drawing.Point(596, 136);
+            this.engineListBox.Size = new System.Drawing.Size(192, 490);
             this.engineListBox.Click += new System.EventHandler(this.engineListBox_Click);
+            this.engineListBox.DrawItem += new System.Windows.Forms.DrawItemEventHandler(this.unitListBox_DrawItem);
+            // 
+            // ecuListBox
+            // 
+            this.ecuListBox.DrawMode = System.Windows.Forms.DrawMode.OwnerDrawFixed;
+            this.ecuListBox.IntegralHeight = false;
+            this.ecuListBox.Location = new System.Drawing.Point(796, 136);
+            this.ecuListBox.Size = new System.Drawing.Size(192, 490);
             this.ecuListBox.Click += new System.EventHandler(this.ecuListBox_Click);
-            //
-            // styleMenu: the style choice opened by SettingButton
-            //
+            this.ecuListBox.DrawItem += new System.Windows.Forms.DrawItemEventHandler(this.unitListBox_DrawItem);
+            // 
+            // styleMenu
+            // 
+            this.styleMenu.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.blueStyleItem,
+            this.greenStyleItem});
+            // 
+            // blueStyleItem
+            // 
             this.blueStyleItem.AutoSize = false;
-            this.blueStyleItem.BackColor = System.Drawing.Color.FromArgb(66, 121, 211);
+            this.blueStyleItem.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(66)))), ((int)(((byte)(121)))), ((int)(((byte)(211)))));
             this.blueStyleItem.Size = new System.Drawing.Size(120, 26);
             this.blueStyleItem.Click += new System.EventHandler(this.blueStyleItem_Click);
+            // 
+            // greenStyleItem
+            // 
             this.greenStyleItem.AutoSize = false;
-            this.greenStyleItem.BackColor = System.Drawing.Color.FromArgb(61, 208, 78);
+            this.greenStyleItem.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(61)))), ((int)(((byte)(208)))), ((int)(((byte)(78)))));
             this.greenStyleItem.Size = new System.Drawing.Size(120, 26);
             this.greenStyleItem.Click += new System.EventHandler(this.greenStyleItem_Click);
-            this.styleMenu.Items.AddRange(new System.Windows.Forms.ToolStripItem[] { this.blueStyleItem, this.greenStyleItem });
-            //
+            // 
             // MainForm
-            //
+            // 
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.BackColor = System.Drawing.Color.White;
             this.ClientSize = new System.Drawing.Size(1000, 640);
-            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
-            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Controls.Add(this.listBox1);
             this.Controls.Add(this.listBox5);
             this.Controls.Add(this.listBox2);
@@ -415,11 +558,19 @@ namespace 防盗编程器
             this.Controls.Add(this.modelListBox);
             this.Controls.Add(this.engineListBox);
             this.Controls.Add(this.ecuListBox);
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Activated += new System.EventHandler(this.Form1_Activated);
             this.Click += new System.EventHandler(this.MainForm_Click);
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.MainForm_FormClosing_1);
             this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.MainForm_FormClosed);
             this.Load += new System.EventHandler(this.MainForm_Load);
+            this.panel1.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(this.pictureBox6)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.pictureBox2)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.pictureBox4)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.pictureBox5)).EndInit();
+            this.styleMenu.ResumeLayout(false);
             this.ResumeLayout(false);
             this.PerformLayout();
         }
@@ -458,18 +609,5 @@ namespace 防盗编程器
         private System.Windows.Forms.ContextMenuStrip styleMenu;
         private System.Windows.Forms.ToolStripMenuItem blueStyleItem;
         private System.Windows.Forms.ToolStripMenuItem greenStyleItem;
-
-        /// <summary>
-        /// Clean up any resources being used.
-        /// </summary>
-        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
     }
 }
