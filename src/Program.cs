@@ -1,6 +1,7 @@
 /*
  * Reports whether Windows considers the computer connected, by calling InternetGetConnectedState
  * from wininet.dll and discarding the returned connection flags.
+ * Main, also here, registers the message filter and runs the main window.
  */
 using System;
 using System.Runtime.InteropServices;

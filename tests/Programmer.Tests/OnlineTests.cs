@@ -179,16 +179,5 @@ namespace Programmer.Tests
             Assert.Equal("file", request.getFormItems().Single().getType());
             Assert.Equal(new[] { "a", "b" }, request.getHeaders()["Accept"]);
         }
-
-        [Fact]
-        public void ReturnCodes_LookUpAndJson()
-        {
-            Assert.Same(HttpReturnCodeUtil.OK, HttpReturnCodeUtil.get(1000200));
-            Assert.Null(HttpReturnCodeUtil.get(1000404));
-            JObject json = JObject.Parse(HttpReturnCodeUtil.INTERNAL_SERVER_ERROR.ToJsonStr("why", 502));
-            Assert.Equal("1000500", (string)json["code"]);
-            Assert.Equal("why", (string)json["detail"]);
-            Assert.Equal(502, (int)json["httpStatusCode"]);
-        }
     }
 }

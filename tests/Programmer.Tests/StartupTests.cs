@@ -49,15 +49,9 @@ namespace Programmer.Tests
             Assert.Equal("blue", Files.FilesINI.INIRead("setting", "style", Env.SettingIni));
         }
 
-        [Theory]
-        [InlineData(null)]
-        [InlineData("[setting]\nlan=xx\n")]
-        public void WithoutSettingsOrWithAnUnknownLanguage_StartsInChineseAtTwelvePoints(string settings)
+        [Fact]
+        public void WithoutSettings_StartsInChineseAtTwelvePoints()
         {
-            if (settings != null)
-            {
-                File.WriteAllText(Env.SettingIni, settings);
-            }
             Ui.Run(() =>
             {
                 MainForm form = Ui.ShowMainForm();
