@@ -1,6 +1,6 @@
 /*
  * Stand-in for the device library ImmoProgClass (the immobiliser programmer's DLL), which this
- * machine lacks. Only the members the program calls. Its data lies in the working folder:
+ * machine lacks. Only the members the program calls. Its data lies beside the program:
  * language files <lanIndex>_<code>.GGP (lines "hexid=text"), bosch.txt (part number=unit name),
  * taskid.xml (TaskID/Overdue entries) and user.txt (stored user and password, one a line).
  */
@@ -8,6 +8,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Text;
+using System.Windows.Forms;
 
 namespace 防盗编程器
 {
@@ -23,7 +24,7 @@ namespace 防盗编程器
         public static int getText(int lanIndex, uint id, StringBuilder text)
         {
             text.Clear();
-            string[] files = Directory.GetFiles(Directory.GetCurrentDirectory(), lanIndex + "_*.GGP");
+            string[] files = Directory.GetFiles(Application.StartupPath, lanIndex + "_*.GGP");
             if (files.Length == 0)
             {
                 return 0;
@@ -47,7 +48,7 @@ namespace 防盗编程器
         public static int BoschNumSearchECU(string number, StringBuilder unit)
         {
             unit.Clear();
-            string path = Path.Combine(Directory.GetCurrentDirectory(), "bosch.txt");
+            string path = Path.Combine(Application.StartupPath, "bosch.txt");
             if (!File.Exists(path))
             {
                 return 0;
@@ -69,7 +70,7 @@ namespace 防盗编程器
         /// </summary>
         public static int GetTaskIDConfig(StringBuilder config, ref int length)
         {
-            string path = Path.Combine(Directory.GetCurrentDirectory(), "taskid.xml");
+            string path = Path.Combine(Application.StartupPath, "taskid.xml");
             if (!File.Exists(path))
             {
                 length = 0;
@@ -110,7 +111,7 @@ namespace 防盗编程器
         /// </summary>
         public static int GetUserInfo(StringBuilder user, ref int userLength, StringBuilder password, ref int passwordLength)
         {
-            string path = Path.Combine(Directory.GetCurrentDirectory(), "user.txt");
+            string path = Path.Combine(Application.StartupPath, "user.txt");
             string[] lines = File.Exists(path) ? File.ReadAllLines(path, Encoding.UTF8) : new string[0];
             if (lines.Length < 2)
             {

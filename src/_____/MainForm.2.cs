@@ -22,12 +22,12 @@ namespace 防盗编程器
     {
         /// <summary>
         /// Returns 0 in every case. It fills listBox2 and lanIndexDic-driven row mapping from the
-        /// *.GGP files in the current working directory, not the executable folder.
+        /// *.GGP files in the executable folder.
         /// </summary>
         private int GetLanList()
         {
             string Path = "*.GGP";
-            String[] GGP_List = Directory.GetFiles(Directory.GetCurrentDirectory(), Path, SearchOption.TopDirectoryOnly);
+            String[] GGP_List = Directory.GetFiles(Application.StartupPath, Path, SearchOption.TopDirectoryOnly);
 
             int index = 0;
             // The list may be rebuilt from a worker thread, so clearing is marshalled to the UI

@@ -231,7 +231,7 @@ namespace 防盗编程器
                                 }
                                 else if (HttpFormItemTypeEnum.FILE.getHttpFormItemType().Equals(type, StringComparison.OrdinalIgnoreCase) || "f".Equals(type, StringComparison.OrdinalIgnoreCase))
                                 {
-                                    type = HttpFormItemTypeEnum.TEXT.getHttpFormItemType();
+                                    type = HttpFormItemTypeEnum.FILE.getHttpFormItemType();
                                 }
                                 else if (name != null && "base64Url".Equals(type, StringComparison.OrdinalIgnoreCase) || HttpReturnTypeEnum.BYTE_ARR.getHttpReturnType().Equals(type, StringComparison.OrdinalIgnoreCase) || "b".Equals(type, StringComparison.OrdinalIgnoreCase))
                                 {

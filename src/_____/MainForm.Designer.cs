@@ -49,7 +49,7 @@ namespace 防盗编程器
         {
             log4netTest.LogHelper.LogDebug("send");
             string Url = null;
-            byte[] returnContent = new byte[1];
+            byte[] returnContent = null;
 
             try
             {
@@ -89,7 +89,7 @@ namespace 防盗编程器
                 {
                     JObject returnJSONObject = new JObject();
                     returnJSONObject["code"] = 联网.HttpReturnCodeUtil.OK.getReturnCodeStr();
-                    returnJSONObject["messsage"] = 联网.HttpReturnCodeUtil.OK.getReasonPhrase();
+                    returnJSONObject["message"] = 联网.HttpReturnCodeUtil.OK.getReasonPhrase();
                     JArray dataJSONArray = new JArray();
                     dataJSONArray.Add(request.getUrl());
                     returnJSONObject["data"] = dataJSONArray;

@@ -647,12 +647,12 @@ namespace 防盗编程器
 
         private void Form1_Activated(object sender, EventArgs e)
         {
-            if (form != null && !form.IsDisposed)
+            waitMessageForm dialog = form;
+            if (dialog != null && !dialog.IsDisposed && dialog.IsHandleCreated)
             {
                 // Setting TopMost and clearing it again raises the wait dialog above the main form
-                // without pinning it on top of other windows.
-                form.TopMost = true;
-                form.TopMost = false;
+                // without pinning it on top of other windows; on the dialog's own thread.
+                dialog.BeginInvoke(new Action(delegate { dialog.TopMost = true; dialog.TopMost = false; }));
             }
         }
         public static int CWaitForm(string title, string text, bool progressFlag, int progressNum)
@@ -850,7 +850,7 @@ namespace 防盗编程器
                 listBox2.Items.Clear();
             }
             string searchStr = "*.GGP";
-            string[] GGPs = Directory.GetFiles(Directory.GetCurrentDirectory(), searchStr, SearchOption.TopDirectoryOnly);
+            string[] GGPs = Directory.GetFiles(Application.StartupPath, searchStr, SearchOption.TopDirectoryOnly);
             int i = 0;
             int currentLanIndex = 0;
             Dictionary<string, string> langDic = new Dictionary<string, string>();

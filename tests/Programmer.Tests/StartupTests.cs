@@ -50,8 +50,10 @@ namespace Programmer.Tests
         }
 
         [Fact]
-        public void WithoutSettings_StartsInChineseAtTwelvePoints()
+        public void WithoutSettings_StartsInChineseAtTwelvePoints_FromAnyWorkingFolder()
         {
+            // As from a shortcut: the working folder is not the program's.
+            Directory.SetCurrentDirectory(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "elsewhere")).FullName);
             Ui.Run(() =>
             {
                 MainForm form = Ui.ShowMainForm();

@@ -14,9 +14,9 @@ using 防盗编程器;
 namespace Programmer.Tests
 {
     /// <summary>
-    /// The program's surroundings for a test: the stand-in services on free loopback ports, url.json and
-    /// menu.csv beside the executable (Application.StartupPath), the device stand-in's files in the
-    /// working folder, and MainForm's shared state reset.
+    /// The program's surroundings for a test: the stand-in services on free loopback ports, url.json,
+    /// menu.csv and the device stand-in's files beside the executable (Application.StartupPath), and
+    /// MainForm's shared state reset.
     /// </summary>
     internal static class Env
     {
@@ -29,14 +29,17 @@ namespace Programmer.Tests
 
         public static string SettingIni { get { return Path.Combine(StartupPath, "setting.ini"); } }
         public static string FcDat { get { return Path.Combine(StartupPath, "key", "fc.dat"); } }
-        public static string UserTxt { get { return Path.Combine(WorkDir, "user.txt"); } }
+        public static string UserTxt { get { return Path.Combine(StartupPath, "user.txt"); } }
 
         /// <summary>Fresh state: no setting.ini, fc.dat or stored user; MainForm's tokens empty.</summary>
         public static void Reset()
         {
             StartServices();
             Directory.SetCurrentDirectory(WorkDir);
-            File.Copy(Path.Combine(WorkDir, "menu.csv"), Path.Combine(StartupPath, "menu.csv"), true);
+            foreach (string data in new[] { "menu.csv", "bosch.txt", "taskid.xml", "0_cn.GGP", "1_en.GGP", "14_ar.GGP" })
+            {
+                File.Copy(Path.Combine(WorkDir, data), Path.Combine(StartupPath, data), true);
+            }
             WriteUrls("http://127.0.0.1:" + DosPort, "http://127.0.0.1:" + OidcPort);
             foreach (string path in new[] { SettingIni, FcDat, UserTxt })
             {

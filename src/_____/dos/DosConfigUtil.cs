@@ -79,6 +79,7 @@ namespace 防盗编程器.dos
             }
             catch (Exception) 
             {
+                return -1;
             }
             return 0;
         }
@@ -115,6 +116,7 @@ namespace 防盗编程器.dos
             }
             catch (Exception)
             {
+                return -3;
             }
 
             return 0;
