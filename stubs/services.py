@@ -134,7 +134,7 @@ class DosHandler(Handler):
             self.end_headers()
             return self.wfile.write(data)
         received = {"method": self.command, "path": url.path, "query": query, "user": claims["sub"],
-                    "contentType": self.headers.get("Content-Type"), "body": body.decode("utf-8", "replace")}
+                    "contentType": self.headers.get("Content-Type"), "accept": self.headers.get("Accept"), "body": body.decode("utf-8", "replace")}
         self.reply(200, {"code": 1000200, "message": "OK", "data": received})
 
     do_GET = do_POST = do_PUT = do_DELETE = handle_any

@@ -81,8 +81,8 @@ namespace 联网
                 }
             }
 
-            // 排序
-            nameValueList.Sort();
+            // 排序 (ordinal, as the server sorts, whatever the machine's culture)
+            nameValueList.Sort(StringComparer.Ordinal);
             // 拼接字符串 nameValues
             return String.Join("&", nameValueList);
         }

@@ -145,10 +145,10 @@ namespace 联网
             {
                 // 查找 filename 的位置
                 int start = contentDisposition.IndexOf("filename=") + 9;
-                int end = contentDisposition.IndexOf(";", start);
-
                 // IndexOf returns -1 when missing, so start is 8; "start > 8" is how absence is
-                // detected.
+                // detected, and then no ";" is looked for past the end of a short value.
+                int end = start > 8 ? contentDisposition.IndexOf(";", start) : -1;
+
                 if (start > 8 && end > start)
                 {
                     return contentDisposition.Substring(start, end - start).Trim('"');
@@ -231,6 +231,20 @@ namespace 联网
                         // for them, so they are set through the request properties instead.
                         if (HttpHeaders.CONTENT_TYPE.Equals(entry.Key, StringComparison.OrdinalIgnoreCase) || HttpHeaders.USER_AGENT.Equals(entry.Key, StringComparison.OrdinalIgnoreCase))
                         { // UA 放在这里设置会报错 Content type 也放在这里设置会报错
+                        }
+                        else if (WebHeaderCollection.IsRestricted(entry.Key))
+                        {
+                            // Headers.Add throws for the other restricted headers too: Accept and
+                            // Referer go through their properties, the rest (Connection, Host,
+                            // Content-Length...) are the connection's own.
+                            if ("Accept".Equals(entry.Key, StringComparison.OrdinalIgnoreCase))
+                            {
+                                request.Accept = request.Accept == null ? value : request.Accept + "," + value;
+                            }
+                            else if ("Referer".Equals(entry.Key, StringComparison.OrdinalIgnoreCase))
+                            {
+                                request.Referer = value;
+                            }
                         }
                         else
                         {
@@ -369,15 +383,16 @@ namespace 联网
                         {
                             if (!"file".Equals(body.getType(), StringComparison.OrdinalIgnoreCase))
                             {
-                                // For a string body ContentLength is the character count, which
-                                // equals the byte count only for ASCII; file bodies leave it
-                                // unset.
-                                request.ContentLength = requestBody.Length;
+                                // For a string body ContentLength is its UTF-8 byte count, as it is
+                                // written below; file bodies leave it unset.
+                                request.ContentLength = Encoding.UTF8.GetByteCount(requestBody);
                             }
                         }
-                        else if (formItemStr != null && formItemStr.Length > 0)
+                        else if (postParamList.Count == 0 && formItemStr != null && formItemStr.Length > 0)
                         {
-                            request.ContentLength = formItemStr.Length;
+                            // A multipart form (file items) is longer than formItemStr and
+                            // leaves it unset.
+                            request.ContentLength = Encoding.UTF8.GetByteCount(formItemStr);
                         }
                         using (Stream stream = request.GetRequestStream())
                         {
@@ -421,8 +436,8 @@ namespace 联网
                                 byte[] tempBytes = null;
                                 string formDataTemplate = "Content-Disposition: form-data;name=\"{0}\";filename=\"{1}\"\r\nContent-Type: multipart/form-data\r\n\r\n";
                                 byte[] buffer = new byte[4096];
-                                // Only the file items are written in this branch; text items are
-                                // not included in the multipart body.
+                                // File items are written as file parts, the text items as plain
+                                // parts.
                                 foreach (TypeNameValue param in formItemList)
                                 {
                                     if ("file" == param.getType())
@@ -453,6 +468,17 @@ namespace 联网
                                                 }
                                             }
                                         }
+                                    }
+                                    else
+                                    {
+                                        if (tempBytes != null)
+                                        {
+                                            stream.Write(tempBytes, 0, tempBytes.Length);
+                                        }
+                                        tempBytes = Encoding.ASCII.GetBytes("\r\n");
+                                        stream.Write(boundaryBytes, 0, boundaryBytes.Length);
+                                        byte[] textBytes = Encoding.UTF8.GetBytes(string.Format("Content-Disposition: form-data;name=\"{0}\"\r\n\r\n{1}", param.getName(), param.getValue()));
+                                        stream.Write(textBytes, 0, textBytes.Length);
                                     }
                                 }
                                 stream.Write(formEndBytes, 0, formEndBytes.Length);
@@ -571,6 +597,7 @@ namespace 联网
                             byteSum += dataRead;
                         }
                         httpResponse.setReturnValue(bytes);
+                        returnValue = Encoding.UTF8.GetString(bytes);
 
                         var fileName = Path.GetFileName(GetFileNameFromContentDisposition(webResponse.Headers["Content-Disposition"]));
 
@@ -617,6 +644,7 @@ namespace 联网
                     LogHelper.LogError("http send error:", ex);
                     returnType = webResponse.ContentType;
                     contentEncoding = webResponse.ContentEncoding;
+                    webResponse.Close();
                 }
                 else {
                     LogHelper.LogError("send failed:", ex);

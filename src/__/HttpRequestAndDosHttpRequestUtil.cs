@@ -310,10 +310,8 @@ namespace 联网
                         }
                         contentTypes.Add(mime);
 
-                        // Dictionary.Add throws if the key already exists. The existing list
-                        // object is cleared and reused above, so its contents change even when
-                        // this line throws.
-                        httpHeaders.Add(HttpHeaders.CONTENT_TYPE, contentTypes);
+                        // Set, not added: the caller's own list may already stand under this key.
+                        httpHeaders[HttpHeaders.CONTENT_TYPE] = contentTypes;
                     }
                 }
                 else
@@ -333,7 +331,7 @@ namespace 联网
                         }
                         contentTypes.Add(mime);
 
-                        httpHeaders.Add(HttpHeaders.CONTENT_TYPE, contentTypes);
+                        httpHeaders[HttpHeaders.CONTENT_TYPE] = contentTypes;
                     }
                 }
             }

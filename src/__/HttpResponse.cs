@@ -73,12 +73,12 @@ namespace 联网
         public HttpResponse(int httpStatusCode, string returnType) : this()
         {
             // The return type is normalised through HttpReturnTypeEnum, so only the enum's
-            // canonical spelling is stored.
+            // canonical spelling is stored; an unrecognised type leaves it unset.
             this.httpStatusCode = httpStatusCode;
 
             HttpReturnTypeEnum httpReturnTypeEnum = HttpReturnTypeEnum.toHttpReturnTypeEnum(returnType);
 
-            this.returnType = httpReturnTypeEnum.getHttpReturnType();
+            this.returnType = null == httpReturnTypeEnum ? null : httpReturnTypeEnum.getHttpReturnType();
         }
 
         /// <summary>
@@ -284,9 +284,9 @@ namespace 联网
                         values.Append(',').Append(value);
                     }
 
-                    // The test is for length of at least 2, so a single empty value leaves a lone
-                    // "," in the output.
-                    if (values.Length >= 2)
+                    // The leading comma is removed whenever there is one, so a single empty value
+                    // gives "".
+                    if (values.Length >= 1)
                     {
                         values.Remove(0, 1);
                     }
@@ -381,7 +381,7 @@ namespace 联网
                 headerValues.Append(',').Append(value);
             }
 
-            if (headerValues.Length >= 2)
+            if (headerValues.Length >= 1)
             {
                 headerValues.Remove(0, 1);
             }
@@ -440,12 +440,12 @@ namespace 联网
             respObj["contentLengthLong"] =contentLengthLong;
             respObj["contentEncoding"] =contentEncoding;
 
-            respObj["returnValue"] =returnValue.ToString();
+            respObj["returnValue"] =null == returnValue ? null : returnValue.ToString();
             JObject headers = new JObject();
-            foreach (var entry in responseHeaders)
+            foreach (var entry in getResponseHeaders())
             {
                 JArray values = new JArray();
-                foreach (string value in entry.Value)
+                foreach (string value in entry.Value ?? new List<string>())
                 {
                     values.Add(value);
                 }

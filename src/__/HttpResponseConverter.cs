@@ -124,7 +124,8 @@ namespace 联网
             }
             else
             {
-                byte[] errorBody = httpResponse.getReturnValue() as byte[] ?? new byte[0];
+                // The body is bytes from the server, or the text of why no request could be made.
+                byte[] errorBody = httpResponse.getReturnValue() as byte[] ?? System.Text.Encoding.UTF8.GetBytes(Convert.ToString(httpResponse.getReturnValue()));
                 string httpResponseReturnValue = StrUtil.trim(System.Text.Encoding.UTF8.GetString(errorBody));
                 // An error body that already looks like a JSON object is passed through unchanged,
                 // so the server's own error format reaches the client.

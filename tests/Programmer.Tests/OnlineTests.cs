@@ -46,13 +46,14 @@ namespace Programmer.Tests
         [Fact]
         public void Get_ReachesTheServiceSignedWithTheToken()
         {
-            JObject reply = DosSend("{\"method\":\"GET\",\"urlRelatviePath\":\"/diag/read\",\"vin\":\"WVW1\"," +
-                "\"urlParameters\":[{\"key\":\"k\",\"value\":\"1\"},{\"key\":\"k\",\"value\":\"2\"}]}");
+            JObject reply = DosSend("{\"method\":\"GET\",\"urlRelatviePath\":\"/diag/read\",\"vin\":\"WVW1\",\"headers\":{\"Accept\":[\"application/json\"]}," +
+                "\"urlParameters\":[{\"key\":\"k\",\"value\":\"1\"},{\"key\":\"k\",\"value\":\"2\"},{\"key\":\"Zk\",\"value\":\"3\"}]}");
             Assert.Equal(1000200, (int)reply["code"]);
             Assert.Equal("GET", (string)reply["data"]["method"]);
             Assert.Equal("/diag/read", (string)reply["data"]["path"]);
             Assert.Equal("AGT1001", (string)reply["data"]["user"]);
             Assert.Equal(new[] { "1", "2" }, reply["data"]["query"].Where(p => (string)p[0] == "k").Select(p => (string)p[1]));
+            Assert.Equal("application/json", (string)reply["data"]["accept"]);
         }
 
         [Fact]
@@ -64,17 +65,30 @@ namespace Programmer.Tests
         }
 
         [Fact]
-        public void PostWithABodyOrFormItems_ReachesTheService()
+        public void PostWithABodyAFileOrFormItems_ReachesTheService()
         {
             JObject reply = DosSend("{\"method\":\"POST\",\"urlRelatviePath\":\"diag/write\",\"headers\":{\"Content-Type\":[\"application/json\"]}," +
-                "\"body\":[{\"type\":\"t\",\"name\":\"\",\"value\":\"{\\\"a\\\":1}\"}]}");
+                "\"body\":[{\"type\":\"t\",\"name\":\"\",\"value\":\"{\\\"a\\\":\\\"é\\\"}\"}]}");
             Assert.Equal("POST", (string)reply["data"]["method"]);
-            Assert.Equal("{\"a\":1}", (string)reply["data"]["body"]);
+            Assert.Equal("{\"a\":\"é\"}", (string)reply["data"]["body"]);
 
             reply = DosSend("{\"method\":\"POST\",\"urlRelatviePath\":\"diag/form\",\"form\":[{\"type\":\"t\",\"name\":\"x\",\"value\":\"1\"}," +
-                "{\"type\":\"text\",\"name\":\"y\",\"value\":\"2\"}]}", false);
-            Assert.Equal("x=1&y=2", (string)reply["data"]["body"]);
+                "{\"type\":\"text\",\"name\":\"y\",\"value\":\"ü\"}]}", false);
+            Assert.Equal("x=1&y=ü", (string)reply["data"]["body"]);
             Assert.Equal("application/x-www-form-urlencoded", (string)reply["data"]["contentType"]);
+
+            string upload = Path.Combine(Path.GetTempPath(), "dos-upload.txt");
+            File.WriteAllText(upload, "file content");
+            reply = DosSend("{\"method\":\"POST\",\"urlRelatviePath\":\"diag/write\",\"body\":[{\"type\":\"f\",\"name\":\"\",\"value\":\"" + upload + "\"}]}", false);
+            Assert.Equal("file content", (string)reply["data"]["body"]);
+
+            // A file item makes the form multipart, whatever Content-Type the caller declared.
+            reply = DosSend("{\"method\":\"POST\",\"urlRelatviePath\":\"diag/form\",\"headers\":{\"Content-Type\":[\"application/json\"]}," +
+                "\"form\":[{\"type\":\"t\",\"name\":\"y\",\"value\":\"ü\"},{\"type\":\"f\",\"name\":\"up\",\"value\":\"" + upload + "\"}]}", false);
+            Assert.StartsWith("multipart/form-data", (string)reply["data"]["contentType"]);
+            Assert.Contains("name=\"y\"\r\n\r\nü\r\n", (string)reply["data"]["body"]);
+            Assert.Contains("filename=\"dos-upload.txt\"", (string)reply["data"]["body"]);
+            Assert.Contains("file content", (string)reply["data"]["body"]);
         }
 
         [Fact]
@@ -104,6 +118,30 @@ namespace Programmer.Tests
             MainForm.accessIdAndSignKeyInfo.setAccessToken("a.b.c");
             reply = DosSend("{\"urlRelatviePath\":\"/diag/read\"}", false);
             Assert.Contains("wrong token", (string)reply["detail"]);
+
+            // A request that cannot be made answers with the reason.
+            reply = DosSend("{\"urlRelatviePath\":\"http://[bad\"}", false);
+            Assert.Equal(HttpReturnCodeUtil.INTERNAL_SERVER_ERROR.getReturnCodeStr(), (string)reply["code"]);
+            Assert.StartsWith("responseReturnValue=Invalid URI", (string)reply["detail"]);
+        }
+
+        [Fact]
+        public void TheReplyIsKeptForTheReport_AndItsJsonNeedsNoValueHeadersOrKnownType()
+        {
+            DosSend("{\"urlRelatviePath\":\"/diag/read\"}");
+            string path = Path.Combine(Path.GetTempPath(), "dos-text");
+            DosHttpRequest request = MainForm.parseDosRequestJson("{\"urlRelatviePath\":\"/diag/read\",\"returnFilePath\":\"" + path + "\"}");
+            request.addHeader(HttpHeaders.AUTHORIZATION, "Bearer " + MainForm.accessIdAndSignKeyInfo.getAccssToken());
+            var http = new HttpBase(HttpRequestAndDosHttpRequestUtil.toHttpRequest(request, true, "http://127.0.0.1:" + Env.DosPort,
+                MainForm.accessIdAndSignKeyInfo.getSerialNum(), "", "", MainForm.accessIdAndSignKeyInfo));
+            Assert.Equal(200, http.send().getHttpStatusCode());
+            Assert.Equal(File.ReadAllText(path + ".json"), Its.Get<string>(http, "returnValue"));
+            Assert.Equal("", Its.Call(typeof(HttpBase), "GetFileNameFromContentDisposition", "inline"));
+
+            JObject report = JObject.Parse(new HttpResponse(404, "no-such-type").ToJsonString());
+            Assert.Equal(404, (int)report["httpStatusCode"]);
+            Assert.Equal(JTokenType.Null, report["returnValue"].Type);
+            Assert.Empty(report["header"]);
         }
 
         private static DosHttpRequest Request(string path, params KeyValuePair<string, string>[] parameters)
