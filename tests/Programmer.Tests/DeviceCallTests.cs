@@ -43,7 +43,7 @@ namespace Programmer.Tests
 
                 MainForm.CWaitForm("Wait", "Writing the key", false, 0);
                 WaitUntil(() => WaitDialog() != first && WaitDialog() != null && WaitDialog().Visible);
-                Assert.False(firstThread.IsAlive);
+                WaitUntil(() => !firstThread.IsAlive);
                 Assert.False(first.Visible);
                 Assert.Equal(1, Its.Get<int>(form, "waitFormProgressNum"));
 
