@@ -275,16 +275,16 @@ namespace 防盗编程器
             this.PlatformButton.Font = new System.Drawing.Font("Microsoft YaHei", 10.5F);
             this.PlatformButton.Location = new System.Drawing.Point(12, 70);
             this.PlatformButton.Size = new System.Drawing.Size(156, 46);
-            this.PlatformButton.MouseEnter += new System.EventHandler(this.funcRoundPanel1_MouseEnter);
-            this.PlatformButton.MouseLeave += new System.EventHandler(this.funcRoundPanel1_MouseLeave);
+            this.PlatformButton.MouseEnter += new System.EventHandler(this.roundButton_MouseEnter);
+            this.PlatformButton.MouseLeave += new System.EventHandler(this.roundButton_MouseLeave);
             // 
             // DealDataButton
             // 
             this.DealDataButton.Font = new System.Drawing.Font("Microsoft YaHei", 10.5F);
             this.DealDataButton.Location = new System.Drawing.Point(12, 128);
             this.DealDataButton.Size = new System.Drawing.Size(156, 46);
-            this.DealDataButton.MouseEnter += new System.EventHandler(this.funcRoundPanel1_MouseEnter);
-            this.DealDataButton.MouseLeave += new System.EventHandler(this.funcRoundPanel1_MouseLeave);
+            this.DealDataButton.MouseEnter += new System.EventHandler(this.roundButton_MouseEnter);
+            this.DealDataButton.MouseLeave += new System.EventHandler(this.roundButton_MouseLeave);
             // 
             // SettingButton
             // 
@@ -292,32 +292,32 @@ namespace 防盗编程器
             this.SettingButton.Location = new System.Drawing.Point(12, 186);
             this.SettingButton.Size = new System.Drawing.Size(156, 46);
             this.SettingButton.Click += new System.EventHandler(this.SettingButton_Click);
-            this.SettingButton.MouseEnter += new System.EventHandler(this.funcRoundPanel1_MouseEnter);
-            this.SettingButton.MouseLeave += new System.EventHandler(this.funcRoundPanel1_MouseLeave);
+            this.SettingButton.MouseEnter += new System.EventHandler(this.roundButton_MouseEnter);
+            this.SettingButton.MouseLeave += new System.EventHandler(this.roundButton_MouseLeave);
             // 
             // button1
             // 
             this.button1.Font = new System.Drawing.Font("Microsoft YaHei", 10.5F);
             this.button1.Location = new System.Drawing.Point(12, 244);
             this.button1.Size = new System.Drawing.Size(156, 46);
-            this.button1.MouseEnter += new System.EventHandler(this.funcRoundPanel1_MouseEnter);
-            this.button1.MouseLeave += new System.EventHandler(this.funcRoundPanel1_MouseLeave);
+            this.button1.MouseEnter += new System.EventHandler(this.roundButton_MouseEnter);
+            this.button1.MouseLeave += new System.EventHandler(this.roundButton_MouseLeave);
             // 
             // button2
             // 
             this.button2.Font = new System.Drawing.Font("Microsoft YaHei", 10.5F);
             this.button2.Location = new System.Drawing.Point(12, 302);
             this.button2.Size = new System.Drawing.Size(156, 46);
-            this.button2.MouseEnter += new System.EventHandler(this.funcRoundPanel1_MouseEnter);
-            this.button2.MouseLeave += new System.EventHandler(this.funcRoundPanel1_MouseLeave);
+            this.button2.MouseEnter += new System.EventHandler(this.roundButton_MouseEnter);
+            this.button2.MouseLeave += new System.EventHandler(this.roundButton_MouseLeave);
             // 
             // button3
             // 
             this.button3.Font = new System.Drawing.Font("Microsoft YaHei", 10.5F);
             this.button3.Location = new System.Drawing.Point(12, 360);
             this.button3.Size = new System.Drawing.Size(156, 46);
-            this.button3.MouseEnter += new System.EventHandler(this.funcRoundPanel1_MouseEnter);
-            this.button3.MouseLeave += new System.EventHandler(this.funcRoundPanel1_MouseLeave);
+            this.button3.MouseEnter += new System.EventHandler(this.roundButton_MouseEnter);
+            this.button3.MouseLeave += new System.EventHandler(this.roundButton_MouseLeave);
             // 
             // label5
             // 
@@ -560,9 +560,9 @@ namespace 防盗编程器
             this.Controls.Add(this.ecuListBox);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
-            this.Activated += new System.EventHandler(this.Form1_Activated);
+            this.Activated += new System.EventHandler(this.MainForm_Activated);
             this.Click += new System.EventHandler(this.MainForm_Click);
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.MainForm_FormClosing_1);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.MainForm_FormClosing);
             this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.MainForm_FormClosed);
             this.Load += new System.EventHandler(this.MainForm_Load);
             this.panel1.ResumeLayout(false);

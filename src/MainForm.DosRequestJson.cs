@@ -21,7 +21,7 @@ namespace 防盗编程器
         {
             // Created before parsing so the caller always gets a request object back, even when
             // the JSON parses to null and the loop never runs.
-            DosHttpRequest dosHttPRequest = new DosHttpRequest();
+            DosHttpRequest dosHttpRequest = new DosHttpRequest();
             // Parsed as dynamic so that members such as Name, Value, key and type can be read
             // without casts; the top level must be a JSON object for the Name lookups below to
             // work.
@@ -42,7 +42,7 @@ namespace 防盗编程器
                         // an empty string; the same rule holds for each scalar key below.
                         if (method != "")
                         {
-                            dosHttPRequest.setMethod(method);
+                            dosHttpRequest.setMethod(method);
                         }
                     }
                     else if ("serviceCode".Equals(tmpName, StringComparison.OrdinalIgnoreCase))
@@ -50,7 +50,7 @@ namespace 防盗编程器
                         String serviceCode = tmp.Value.ToString();
                         if (serviceCode != "")
                         {
-                            dosHttPRequest.setServiceCode(serviceCode);
+                            dosHttpRequest.setServiceCode(serviceCode);
                         }
                     }
                     else if ("bizCode".Equals(tmpName, StringComparison.OrdinalIgnoreCase))
@@ -58,7 +58,7 @@ namespace 防盗编程器
                         String bizCode = tmp.Value.ToString();
                         if (bizCode != "")
                         {
-                            dosHttPRequest.setBizCode(bizCode);
+                            dosHttpRequest.setBizCode(bizCode);
                         }
                     }
                     else if ("serviceVersion".Equals(tmpName, StringComparison.OrdinalIgnoreCase))
@@ -66,7 +66,7 @@ namespace 防盗编程器
                         String serviceVersion = tmp.Value.ToString();
                         if (serviceVersion != "")
                         {
-                            dosHttPRequest.setServiceVersion(serviceVersion);
+                            dosHttpRequest.setServiceVersion(serviceVersion);
                         }
                     }
                     else if ("urlRelatviePath".Equals(tmpName, StringComparison.OrdinalIgnoreCase))
@@ -74,7 +74,7 @@ namespace 防盗编程器
                         String urlRelatviePath = tmp.Value.ToString();
                         if (urlRelatviePath != "")
                         {
-                            dosHttPRequest.setUrlRelatviePath(urlRelatviePath);
+                            dosHttpRequest.setUrlRelatviePath(urlRelatviePath);
                         }
                     }
                     else if ("diagnosticSoftCodes".Equals(tmpName, StringComparison.OrdinalIgnoreCase))
@@ -82,7 +82,7 @@ namespace 防盗编程器
                         String diagnosticSoftCodes = tmp.Value.ToString();
                         if (diagnosticSoftCodes != "")
                         {
-                            dosHttPRequest.setDiagnosticSoftCodes(diagnosticSoftCodes);
+                            dosHttpRequest.setDiagnosticSoftCodes(diagnosticSoftCodes);
                         }
                     }
                     else if ("diagnosticSoftVersions".Equals(tmpName, StringComparison.OrdinalIgnoreCase))
@@ -90,7 +90,7 @@ namespace 防盗编程器
                         String diagnosticSoftVersions = tmp.Value.ToString();
                         if (diagnosticSoftVersions != "")
                         {
-                            dosHttPRequest.setDiagnosticSoftVersions(diagnosticSoftVersions);
+                            dosHttpRequest.setDiagnosticSoftVersions(diagnosticSoftVersions);
                         }
                     }
                     else if ("vin".Equals(tmpName, StringComparison.OrdinalIgnoreCase))
@@ -98,7 +98,7 @@ namespace 防盗编程器
                         String vin = tmp.Value.ToString();
                         if (vin != "")
                         {
-                            dosHttPRequest.setVin(vin);
+                            dosHttpRequest.setVin(vin);
                         }
                     }
                     else if ("timestamp".Equals(tmpName, StringComparison.OrdinalIgnoreCase))
@@ -106,7 +106,7 @@ namespace 防盗编程器
                         String timestamp = tmp.Value.ToString();
                         if (timestamp != "")
                         {
-                            dosHttPRequest.setTimestamp(timestamp);
+                            dosHttpRequest.setTimestamp(timestamp);
                         }
                     }
                     else if ("config".Equals(tmpName, StringComparison.OrdinalIgnoreCase) || "c".Equals(tmpName, StringComparison.OrdinalIgnoreCase))
@@ -122,7 +122,7 @@ namespace 防盗编程器
                                 // members; for example [{"key":"lang","value":"en"}] produces
                                 // addUrlParameter("lang", "en").
                                 var key = tmpChild.key.ToString();
-                                dosHttPRequest.addUrlParameter(key, tmpChild.value.ToString());
+                                dosHttpRequest.addUrlParameter(key, tmpChild.value.ToString());
                             }
                         }
                     }
@@ -140,7 +140,7 @@ namespace 防盗编程器
                                 // with "b".
                                 foreach (var tmpChild1 in tmpChild.Value)
                                 {
-                                    dosHttPRequest.addHeader(key, tmpChild1.ToString());
+                                    dosHttpRequest.addHeader(key, tmpChild1.ToString());
                                 }
 
                             }
@@ -153,7 +153,7 @@ namespace 防盗编程器
                         String requestType = tmp.Value.ToString();
                         if (requestType != "")
                         {
-                            dosHttPRequest.setRequestType(requestType);
+                            dosHttpRequest.setRequestType(requestType);
                         }
                     }
                     else if ("connectTimeout".Equals(tmpName, StringComparison.OrdinalIgnoreCase))
@@ -164,7 +164,7 @@ namespace 防盗编程器
                             // Convert.ToInt32 with base 10 turns "30000" into 30000; text that is
                             // not a base-10 integer or does not fit in an Int32 throws, which ends
                             // parsing of the whole request.
-                            dosHttPRequest.setConnectTimeout(Convert.ToInt32(connectTimeout, 10));
+                            dosHttpRequest.setConnectTimeout(Convert.ToInt32(connectTimeout, 10));
                         }
                     }
                     else if ("readTimeout".Equals(tmpName, StringComparison.OrdinalIgnoreCase))
@@ -174,7 +174,7 @@ namespace 防盗编程器
                         {
                             // Parsed the same way as connectTimeout, so the same rule applies:
                             // non-numeric or out-of-range text throws here.
-                            dosHttPRequest.setReadTimeout(Convert.ToInt32(readTimeout, 10));
+                            dosHttpRequest.setReadTimeout(Convert.ToInt32(readTimeout, 10));
                         }
                     }
                     else if ("form".Equals(tmpName, StringComparison.OrdinalIgnoreCase) || "formItems".Equals(tmpName, StringComparison.OrdinalIgnoreCase) || "f".Equals(tmpName, StringComparison.OrdinalIgnoreCase))
@@ -205,7 +205,7 @@ namespace 防盗编程器
                                 // Every entry is added whatever its type, so a form with three
                                 // entries produces three addFormItem calls in array order.
                                 TypeNameValue typeNameValue = new TypeNameValue(type, name, value);
-                                dosHttPRequest.addFormItem(typeNameValue);
+                                dosHttpRequest.addFormItem(typeNameValue);
                             }
 
 
@@ -242,7 +242,7 @@ namespace 防盗编程器
                                 TypeNameValue typeNameValue = new TypeNameValue(type, name, value);
                                 // setRequestBody is called once for each body entry, in the order
                                 // the entries appear.
-                                dosHttPRequest.setRequestBody(typeNameValue);
+                                dosHttpRequest.setRequestBody(typeNameValue);
                             }
 
 
@@ -255,7 +255,7 @@ namespace 防盗编程器
                         {
                             // The expected return type is passed on as raw text and is not
                             // normalised the way form and body types are.
-                            dosHttPRequest.setExpectReturnType(expectReturnType);
+                            dosHttpRequest.setExpectReturnType(expectReturnType);
                         }
                     }
                     else if ("returnFilePath".Equals(tmpName, StringComparison.OrdinalIgnoreCase))
@@ -265,7 +265,7 @@ namespace 防盗编程器
                         {
                             // The file path is passed on as given and is not checked or resolved
                             // before it is stored.
-                            dosHttPRequest.setReturnFilePath(returnFilePath);
+                            dosHttpRequest.setReturnFilePath(returnFilePath);
                         }
                     }
                 }
@@ -273,7 +273,7 @@ namespace 防盗编程器
 
             // The result holds only the fields whose keys were present with non-empty values; all
             // other fields keep whatever the DosHttpRequest constructor gave them.
-            return dosHttPRequest;
+            return dosHttpRequest;
         }
 	}
 }

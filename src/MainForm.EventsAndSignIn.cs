@@ -231,7 +231,7 @@ namespace 防盗编程器
         }
 
 
-        private void MainForm_FormClosing_1(object sender, FormClosingEventArgs e)
+        private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
         {
             // Only a Task Manager close forces process exit here. Other close reasons follow
             // normal closing.
@@ -280,7 +280,7 @@ namespace 防盗编程器
                 pictureBox6.Visible = true;
             }
         }
-        private void funcRoundPanel1_MouseLeave(object sender, EventArgs e)
+        private void roundButton_MouseLeave(object sender, EventArgs e)
         {
             if (sender is FuncRoundButton)
             {
@@ -294,7 +294,7 @@ namespace 防盗编程器
             }
         }
 
-        private void funcRoundPanel1_MouseEnter(object sender, EventArgs e)
+        private void roundButton_MouseEnter(object sender, EventArgs e)
         {
             if (sender is FuncRoundButton)
             {

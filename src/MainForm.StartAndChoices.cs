@@ -117,7 +117,7 @@ namespace 防盗编程器
             }
             SetListFont();
             SetLanText(lanIndex);
-            listBox4_SelectedIndexChanged("blue" == style ? 1 : 2);
+            SetStyle("blue" == style ? 1 : 2);
             for (int i = 0; i < 10; i++)
             {
                 string key = Files.FilesINI.INIRead("key", i.ToString(), SettingPath);
@@ -303,12 +303,12 @@ namespace 防盗编程器
 
         private void blueStyleItem_Click(object sender, EventArgs e)
         {
-            listBox4_SelectedIndexChanged(1);
+            SetStyle(1);
         }
 
         private void greenStyleItem_Click(object sender, EventArgs e)
         {
-            listBox4_SelectedIndexChanged(2);
+            SetStyle(2);
         }
 
         /// <summary>

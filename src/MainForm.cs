@@ -21,7 +21,7 @@ namespace 防盗编程器
         /// Only indices 1 and 2 change the theme colours. Any other index just repaints the four
         /// lists.
         /// </summary>
-        private void listBox4_SelectedIndexChanged(int index)
+        private void SetStyle(int index)
         {
             if (1 == index)
             {
@@ -645,7 +645,7 @@ namespace 防盗编程器
             form.ShowDialog();
         }
 
-        private void Form1_Activated(object sender, EventArgs e)
+        private void MainForm_Activated(object sender, EventArgs e)
         {
             waitMessageForm dialog = form;
             if (dialog != null && !dialog.IsDisposed && dialog.IsHandleCreated)
@@ -1005,20 +1005,20 @@ namespace 防盗编程器
 
             ImmoProgClass.getText(lanIndex, 0xFFFF000E, retStr);
 
-            string text37 = retStr.ToString();
+            string button3Text = retStr.ToString();
             // With mallFlag set, button3 shows the mall text instead of its normal caption.
             if (mallFlag)
             {
-                text37 = mallStr;
+                button3Text = mallStr;
             }
             if (button3.InvokeRequired)
             {
                 Action<string> setText = delegate (string x) { button3.Text = x; };
-                button3.Invoke(setText, text37);
+                button3.Invoke(setText, button3Text);
             }
             else
             {
-                button3.Text = text37;
+                button3.Text = button3Text;
             }
 
             ImmoProgClass.getText(lanIndex, 0xFFFF0010, retStr);
