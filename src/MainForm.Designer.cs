@@ -114,7 +114,7 @@ namespace 防盗编程器
                         {
                             dynamic returnJSONObject = Newtonsoft.Json.JsonConvert.DeserializeObject(System.Text.Encoding.UTF8.GetString(returnContent));
                             long 已认证返回码 = returnJSONObject.code;
-                            if (已认证返回码 != 1000200) //1000200	OK
+                            if (已认证返回码 != 联网.HttpReturnCodeUtil.OK.getReturnCode())
                             {
                                 log4netTest.LogHelper.LogError(System.Text.Encoding.UTF8.GetString(returnContent));
                             }

@@ -65,7 +65,6 @@ namespace 防盗编程器
 	{
 		public bool PreFilterMessage(ref Message m)
 		{
-			bool result;
 			// 274 is WM_SYSCOMMAND and 61536 is SC_CLOSE; every other message passes through
 			// untouched.
 			if (m.Msg == 274)
@@ -75,14 +74,9 @@ namespace 防盗编程器
 					// Environment.Exit ends the whole process immediately, not just this form.
 					Environment.Exit(0);
 				}
-				// The filter returns false in every case, so no message is ever swallowed.
-				result = false;
 			}
-			else
-			{
-				result = false;
-			}
-			return result;
+			// The filter returns false in every case, so no message is ever swallowed.
+			return false;
 		}
 	}
 	public class ResizeEventArgs : EventArgs

@@ -873,10 +873,9 @@ namespace 防盗编程器
                             int GGPLanIndex = lanIndexDic[GGPCountry];
                             // i counts only the languages actually added, so lanIndexIndexDic maps
                             // a position in listBox2 to the language index.
-                            int j1 = i;
-                            if (!lanIndexIndexDic.ContainsKey(j1))
+                            if (!lanIndexIndexDic.ContainsKey(i))
                             {
-                                lanIndexIndexDic.Add(j1, GGPLanIndex);
+                                lanIndexIndexDic.Add(i, GGPLanIndex);
                             }
                             if (GGPLanIndex == lanIndex)
                             {

@@ -95,14 +95,13 @@ namespace 联网
                 // falls back to true.
                 dosHttpRequest.getConfigs().TryGetValue("xdosNeedToSignUrl", out need_to_sign_url); //  是否签名url
             }
-            bool need_sign_url1 = true;
+            bool needSignUrl = true;
             // Boolean.TryParse accepts only "true" or "false", ignoring case and surrounding
             // whitespace. Any other value, including null, keeps signing on.
-            if (!Boolean.TryParse(need_to_sign_url, out need_sign_url1))
+            if (!Boolean.TryParse(need_to_sign_url, out needSignUrl))
             {
-                need_sign_url1 = true;
+                needSignUrl = true;
             }
-            bool needSignUrl = need_sign_url1; // restful下
 
             //创建 HttpRequest
             HttpRequest httpRequest = new HttpRequest();

@@ -106,7 +106,7 @@ namespace 联网
                         respObj["code"] = HttpReturnCodeUtil.OK.getReturnCodeStr();
                         respObj["message"] = HttpReturnCodeUtil.OK.getReasonPhrase();
                         respObj["returnType"] = returnType;
-                        respObj["data"] = HttpReturnTypeEnum.BASE64_URL.getHttpReturnType().Equals(returnType, StringComparison.OrdinalIgnoreCase) ? (string)httpResponse.getReturnValue() : (string)httpResponse.getReturnValue();
+                        respObj["data"] = (string)httpResponse.getReturnValue();
                         respObj["httpStatusCode"] = httpStatusCode;
                         resp = System.Text.Encoding.UTF8.GetBytes(respObj.ToString());
                     }
