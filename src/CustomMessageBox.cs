@@ -60,9 +60,9 @@ public class CustomMessageBox : Form
         panel.BackColor = Color.FromArgb(67, 67, 67);
         // The strip has no border of its own to grab, so these three handlers are what make the
         // borderless form movable.
-        panel.MouseDown += new MouseEventHandler(panel1_MouseDown);
-        panel.MouseMove += new MouseEventHandler(panel1_MouseMove);
-        panel.MouseUp += new MouseEventHandler(panel1_MouseUp);
+        panel.MouseDown += new MouseEventHandler(panel_MouseDown);
+        panel.MouseMove += new MouseEventHandler(panel_MouseMove);
+        panel.MouseUp += new MouseEventHandler(panel_MouseUp);
 
         titleLable = new Label();
         titleLable.AutoSize = true;
@@ -79,9 +79,9 @@ public class CustomMessageBox : Form
         titleLable.Location = new Point(0, 9);
         // The label covers part of the strip, so it forwards the same drag handlers; otherwise a
         // press on the title text would not move the form.
-        titleLable.MouseDown += new MouseEventHandler(panel1_MouseDown);
-        titleLable.MouseMove += new MouseEventHandler(panel1_MouseMove);
-        titleLable.MouseUp += new MouseEventHandler(panel1_MouseUp);
+        titleLable.MouseDown += new MouseEventHandler(panel_MouseDown);
+        titleLable.MouseMove += new MouseEventHandler(panel_MouseMove);
+        titleLable.MouseUp += new MouseEventHandler(panel_MouseUp);
 
         closeButton = new Button();
         closeButton.Font = new Font("Lucida Sans Unicode", 10);
@@ -90,8 +90,8 @@ public class CustomMessageBox : Form
         closeButton.BackColor = Color.Transparent;
         closeButton.BackgroundImage = Resources.操作键_删除_2x;
         closeButton.BackgroundImageLayout = ImageLayout.Center;
-        closeButton.MouseEnter += new EventHandler(button1_MouseEnter);
-        closeButton.MouseLeave += new EventHandler(button1_MouseLeave);
+        closeButton.MouseEnter += new EventHandler(closeButton_MouseEnter);
+        closeButton.MouseLeave += new EventHandler(closeButton_MouseLeave);
         closeButton.FlatStyle = FlatStyle.Flat;
         closeButton.Location = new Point(260, 9);
         closeButton.UseVisualStyleBackColor = true;
@@ -241,9 +241,9 @@ public class CustomMessageBox : Form
         Controls.Add(panel);
         panel.Location = new Point(0, 0);
         panel.BackColor = Color.FromArgb(67, 67, 67);
-        panel.MouseDown += new MouseEventHandler(panel1_MouseDown);
-        panel.MouseMove += new MouseEventHandler(panel1_MouseMove);
-        panel.MouseUp += new MouseEventHandler(panel1_MouseUp);
+        panel.MouseDown += new MouseEventHandler(panel_MouseDown);
+        panel.MouseMove += new MouseEventHandler(panel_MouseMove);
+        panel.MouseUp += new MouseEventHandler(panel_MouseUp);
 
         titleLable = new Label();
         titleLable.AutoSize = true;
@@ -258,9 +258,9 @@ public class CustomMessageBox : Form
         titleLable.ForeColor = SystemColors.ButtonHighlight;
         panel.Controls.Add(titleLable);
         titleLable.Location = new Point(0, 9);
-        titleLable.MouseDown += new MouseEventHandler(panel1_MouseDown);
-        titleLable.MouseMove += new MouseEventHandler(panel1_MouseMove);
-        titleLable.MouseUp += new MouseEventHandler(panel1_MouseUp);
+        titleLable.MouseDown += new MouseEventHandler(panel_MouseDown);
+        titleLable.MouseMove += new MouseEventHandler(panel_MouseMove);
+        titleLable.MouseUp += new MouseEventHandler(panel_MouseUp);
 
         closeButton = new Button();
         closeButton.Font = new Font("Lucida Sans Unicode", 12);
@@ -268,8 +268,8 @@ public class CustomMessageBox : Form
         closeButton.Size = new Size(35, 31);
         closeButton.BackgroundImage = Resources.操作键_删除_2x;
         closeButton.BackgroundImageLayout = ImageLayout.Center;
-        closeButton.MouseEnter += new EventHandler(button1_MouseEnter);
-        closeButton.MouseLeave += new EventHandler(button1_MouseLeave);
+        closeButton.MouseEnter += new EventHandler(closeButton_MouseEnter);
+        closeButton.MouseLeave += new EventHandler(closeButton_MouseLeave);
         closeButton.FlatStyle = FlatStyle.Flat;
         closeButton.Location = new Point(260, 9);
         closeButton.UseVisualStyleBackColor = true;
@@ -338,7 +338,7 @@ public class CustomMessageBox : Form
         Controls.Add(cancelButton);
     }
 
-    private void panel1_MouseDown(object sender, MouseEventArgs e)
+    private void panel_MouseDown(object sender, MouseEventArgs e)
     {
         // A press on a maximized form is ignored and leaves moving unchanged, so no drag starts.
         if (this.WindowState == FormWindowState.Maximized)
@@ -346,11 +346,11 @@ public class CustomMessageBox : Form
         oldMousePosition = e.Location;
         moving = true;
     }
-    private void panel1_MouseUp(object sender, MouseEventArgs e)
+    private void panel_MouseUp(object sender, MouseEventArgs e)
     {
         moving = false;
     }
-    private void panel1_MouseMove(object sender, MouseEventArgs e)
+    private void panel_MouseMove(object sender, MouseEventArgs e)
     {
         if (e.Button == MouseButtons.Left && moving)
         {
@@ -367,12 +367,12 @@ public class CustomMessageBox : Form
     /// Shows the highlighted close image while the cursor is over the button; MouseLeave below
     /// restores the normal image.
     /// </summary>
-    private void button1_MouseEnter(object sender, EventArgs e)
+    private void closeButton_MouseEnter(object sender, EventArgs e)
     {
         (sender as Button).BackgroundImage = Resources.操作键_删除鼠标选中_2x;
     }
 
-    private void button1_MouseLeave(object sender, EventArgs e)
+    private void closeButton_MouseLeave(object sender, EventArgs e)
     {
         (sender as Button).BackgroundImage = Resources.操作键_删除_2x;
     }
