@@ -666,12 +666,17 @@ namespace 防盗编程器
                 progressNum = 1;
             }
             curDlg.waitFormProgressNum = progressNum;
-            // Only one wait dialog thread exists at a time. A running one is aborted before a new
-            // one starts.
+            // Only one wait dialog thread exists at a time. A running one is closed and ended before
+            // a new one starts.
             if (curDlg.waitThread != null && curDlg.waitThread.IsAlive)
             {
                 CloseWaitDialogWindow();
-                curDlg.waitThread.Abort();
+                // The closed dialog's thread ends by itself. It is aborted only when it does not:
+                // an abort inside its message loop leaves Mono's shared X11 driver in disorder.
+                if (!curDlg.waitThread.Join(2000))
+                {
+                    curDlg.waitThread.Abort();
+                }
             }
             curDlg.waitThread = new Thread(new ThreadStart(WaitForm));
             curDlg.waitThread.Priority = ThreadPriority.Highest;
@@ -680,11 +685,16 @@ namespace 防盗编程器
         }
         public static int closeWaiteForm()
         {
-            // Closes the dialog and aborts its thread. Nothing happens when no dialog is running.
+            // Closes the dialog and ends its thread. Nothing happens when no dialog is running.
             if (curDlg.waitThread != null && curDlg.waitThread.IsAlive)
             {
                 CloseWaitDialogWindow();
-                curDlg.waitThread.Abort();
+                // The closed dialog's thread ends by itself. It is aborted only when it does not:
+                // an abort inside its message loop leaves Mono's shared X11 driver in disorder.
+                if (!curDlg.waitThread.Join(2000))
+                {
+                    curDlg.waitThread.Abort();
+                }
             }
             return 0;
         }
